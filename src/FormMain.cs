@@ -645,7 +645,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
 			{
 				// The constructor may throw. In that case MessageBucket is left null and false is
 				// returned, so the start button stays disabled.
-				MessageBucket = new ConnectionMessageFunctions(StatusUpdate, MessageImportComplete, chkIncludeDeletedMessages.Checked, sdkThreadsPerMailstore: rdsIMAPThreads, rdsSmtpDropFolderThreads: rdsSmtpThreads);
+				MessageBucket = new ConnectionMessageFunctions(StatusUpdate, MessageImportComplete, chkIncludeDeletedMessages.Checked, 0, pMessageExtractionThreads: rdsIMAPThreads, pMessageSendThreads: rdsSmtpThreads);
 			}
 			catch (Exception ex)
 			{

@@ -1,0 +1,58 @@
+#!/usr/bin/env bash
+# Stand-in for the two Connection servers: starts (or stops) a PostgreSQL cluster and the stand-in
+# IMAP/SMTP service (stubs/service) for the source and for the target, each on its own loopback
+# address. New clusters get stubs/schema.sql and stubs/sample-data.sql.
+# Usage: bash stubs/servers.sh start|stop|reset (reset loads the sample data again)
+# Settings (environment): CMS_SOURCE_ADDRESS (127.0.0.1), CMS_TARGET_ADDRESS (127.0.0.2),
+# CMS_LOGIN / CMS_PASSWORD (the program's login, cmsadmin / cmspassword), CMS_STATE_DIR (/tmp/cms-servers).
+set -e
+HERE=$(cd "$(dirname "$0")" && pwd)
+STATE=${CMS_STATE_DIR:-/tmp/cms-servers}
+LOGIN=${CMS_LOGIN:-cmsadmin}
+PASSWORD=${CMS_PASSWORD:-cmspassword}
+PGBIN=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)
+as_pg() { runuser -u postgres -- "$@"; }
+
+start_server() { # name address is_source
+  local dir=$STATE/$1 port=20532
+  mkdir -p "$dir" && chmod 755 "$STATE" && chown postgres "$dir"
+  if [ ! -f "$dir/data/PG_VERSION" ]; then
+    as_pg "$PGBIN/initdb" -D "$dir/data" -U postgres --auth-local=trust --auth-host=scram-sha-256 >/dev/null
+    local fresh=1
+  fi
+  as_pg "$PGBIN/pg_ctl" -D "$dir/data" -l "$dir/postgres.log" -w \
+    -o "-c listen_addresses=$2 -p $port -c unix_socket_directories=$dir" start >/dev/null
+  if [ -n "$fresh" ]; then
+    as_pg psql -q -h "$dir" -p $port -U postgres -d postgres -v ON_ERROR_STOP=1 \
+      -c "CREATE ROLE $LOGIN LOGIN PASSWORD '$PASSWORD'" -c "CREATE DATABASE unitydirdb OWNER $LOGIN"
+    load_data "$1" "$3"
+  fi
+  nohup mono "$STATE/bin/ConnectionService.exe" "$2" "$LOGIN" "$PASSWORD" >"$dir/service.log" 2>&1 &
+  echo $! >"$dir/service.pid"
+}
+
+load_data() { # name is_source: drops what the login owns, then loads the schema and sample data
+  as_pg psql -q -h "$STATE/$1" -p 20532 -U "$LOGIN" -d unitydirdb -v ON_ERROR_STOP=1 -v source="$2" \
+    -c "SET client_min_messages = warning" -c "DROP OWNED BY $LOGIN" -c "CREATE SCHEMA IF NOT EXISTS public" -f "$HERE/schema.sql" -f "$HERE/sample-data.sql" >/dev/null
+}
+
+stop_server() { # name
+  local dir=$STATE/$1
+  [ -f "$dir/service.pid" ] && kill "$(cat "$dir/service.pid")" 2>/dev/null || true
+  rm -f "$dir/service.pid"
+  [ -f "$dir/data/postmaster.pid" ] && as_pg "$PGBIN/pg_ctl" -D "$dir/data" -m fast -w stop >/dev/null || true
+}
+
+case "$1" in
+  start)
+    "$0" stop
+    dotnet build "$HERE/service/ConnectionService.csproj" -nologo -v q -o "$STATE/bin" >/dev/null
+    start_server source "${CMS_SOURCE_ADDRESS:-127.0.0.1}" true
+    start_server target "${CMS_TARGET_ADDRESS:-127.0.0.2}" false
+    for port in 7993 25; do for address in "${CMS_SOURCE_ADDRESS:-127.0.0.1}" "${CMS_TARGET_ADDRESS:-127.0.0.2}"; do
+      for try in $(seq 1 100); do (exec 3<>"/dev/tcp/$address/$port") 2>/dev/null && break; sleep 0.2; done
+    done; done ;;
+  stop) stop_server source; stop_server target ;;
+  reset) load_data source true; load_data target false ;;
+  *) echo "usage: $0 start|stop|reset" >&2; exit 2 ;;
+esac
