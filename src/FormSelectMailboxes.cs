@@ -327,11 +327,11 @@ namespace Calranex.Unity.Connection.MessageShuttle
             if (_dataTableCsv.Columns.Contains("selected")) return;
             _dataTableCsv.CaseSensitive = false;
             _dataTableCsv.Columns.Add("selected", typeof(bool), " ");
-            _dataTableCsv.Columns.Add("alias", typeof(string));
-            _dataTableCsv.Columns.Add("dtmfaccessid", typeof(string));
-            _dataTableCsv.Columns.Add("firstname", typeof(string));
-            _dataTableCsv.Columns.Add("lastname", typeof(string));
-            _dataTableCsv.Columns.Add("displayname", typeof(string));
+            _dataTableCsv.Columns.Add("Alias", typeof(string));
+            _dataTableCsv.Columns.Add("DTMFAccessID", typeof(string));
+            _dataTableCsv.Columns.Add("FirstName", typeof(string));
+            _dataTableCsv.Columns.Add("LastName", typeof(string));
+            _dataTableCsv.Columns.Add("DisplayName", typeof(string));
             _dataTableCsv.Columns.Add("objectid", typeof(string));
 
         }
@@ -517,8 +517,8 @@ namespace Calranex.Unity.Connection.MessageShuttle
         private void UpdateGridDisplay()
         {
             // Nothing is styled until the table's columns are bound. The column lookups below use
-            // mixed case against lower-case table names, because DataGridView column name lookup
-            // ignores case.
+            // the table's own column names, since DataGridView column name lookup is case-sensitive
+            // under Mono.
             if (dataGridView.Columns.Count < 5) return;
             dataGridView.Columns["selected"].HeaderText = " ";
             dataGridView.Columns["selected"].DisplayIndex = 0;

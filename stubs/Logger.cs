@@ -16,7 +16,7 @@ namespace Calranex.Utility
 
         /// <summary>
         /// Writes one line. Lines starting "(error)" or "(warning)" are counted unless skipCounter is set;
-        /// debugOnly lines are written only in DebugMode.
+        /// debugOnly lines are written only in DebugMode. The file is written through at once, so flushNow adds nothing.
         /// </summary>
         public static void Log(string pText, bool writeToLogFile = true, bool writeToScreen = false, bool includeInEmailErrorReport = false,
             bool debugOnly = false, bool skipCounter = false, bool flushNow = false, bool writeToDebugger = false)
@@ -39,10 +39,9 @@ namespace Calranex.Utility
                     var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
                     Directory.CreateDirectory(folder);
                     CurrentLogFileName = Path.Combine(folder, "ConnectionMessageShuttle_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".log");
-                    _writer = new StreamWriter(CurrentLogFileName, true);
+                    _writer = new StreamWriter(CurrentLogFileName, true) { AutoFlush = true };
                 }
                 _writer.WriteLine(line);
-                if (flushNow) _writer.Flush();
             }
         }
 

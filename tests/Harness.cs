@@ -33,10 +33,11 @@ namespace ConnectionMessageShuttle.Tests
             GlobalItems.RemoteDropFolderFull = false;
             // Application.Exit under Mono raises no FormClosed, so the last run's form is dropped here.
             typeof(FormMain).GetField("_defaultInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            _postedError = null;
             _uiThread = new Thread(() => typeof(FormMain).Assembly.EntryPoint.Invoke(null, null));
             _uiThread.SetApartmentState(ApartmentState.STA);
             _uiThread.Start();
-            WaitFor(() => Main != null && OnUi(() => Main.Visible));
+            WaitFor(() => Main != null && Main.IsHandleCreated && OnUi(() => Main.Visible));
         }
 
         public FormMain Main { get { return Application.OpenForms.OfType<FormMain>().FirstOrDefault(); } }
@@ -57,7 +58,10 @@ namespace ConnectionMessageShuttle.Tests
             var watch = Stopwatch.StartNew();
             while (!pCondition())
             {
-                if (watch.Elapsed.TotalSeconds > pSeconds) throw new TimeoutException("condition not met in time");
+                if (_postedError != null) throw new Exception("the program failed", _postedError);
+                if (watch.Elapsed.TotalSeconds > pSeconds)
+                    throw new TimeoutException("condition not met in time; open windows: " +
+                        string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " [" + f.Text + "]")));
                 Thread.Sleep(100);
             }
         }
@@ -71,7 +75,16 @@ namespace ConnectionMessageShuttle.Tests
         public void OnUi(Action pWork) { OnUi(() => { pWork(); return true; }); }
 
         /// <summary>Starts the work on the UI thread without waiting, for work that opens a modal window.</summary>
-        public void Post(Action pWork) { Main.BeginInvoke(pWork); }
+        public void Post(Action pWork)
+        {
+            Main.BeginInvoke((Action)(() =>
+            {
+                try { pWork(); }
+                catch (Exception e) { _postedError = e; }
+            }));
+        }
+
+        private static Exception _postedError;
 
         public T Field<T>(object pOwner, string pName)
         {
@@ -139,6 +152,12 @@ namespace ConnectionMessageShuttle.Tests
         public void Dispose()
         {
             GlobalItems.UserCancelationRequested = true;
+            // Open dialogs are closed first, last opened first, so every modal loop ends.
+            for (var open = 0; _uiThread.IsAlive && (open = OnUi(() => Application.OpenForms.Count)) > 1;)
+            {
+                OnUi(() => Application.OpenForms[open - 1].Close());
+                Thread.Sleep(100);
+            }
             if (_uiThread.IsAlive) OnUi(() => Application.Exit());
             _uiThread.Join(20000);
         }
