@@ -1,0 +1,89 @@
+using System.Linq;
+using System.Windows.Forms;
+using Calranex.Unity.Connection.MessageShuttle;
+using Xunit;
+
+namespace ConnectionMessageShuttle.Tests
+{
+    public class CopyTests : System.IDisposable
+    {
+        private readonly ProgramUnderTest _program = new ProgramUnderTest();
+
+        public void Dispose()
+        {
+            Chilkat.Imap.UnlockedByTest = false;
+            _program.Dispose();
+        }
+
+        private static string[] TargetMessages(string pMailstore)
+        {
+            System.Data.DataTable table;
+            ProgramUnderTest.Server(ProgramUnderTest.TargetAddress).FillDataTableBlocking(
+                "SELECT mailboxobjectid || ':' || messageobjectid FROM " + pMailstore + ".vw_message ORDER BY 1", out table);
+            return table.Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToArray();
+        }
+
+        private string StartCopy()
+        {
+            _program.Click(_program.Main, "ButtonStartMessageCopy");
+            return _program.AnswerMessageBox(DialogResult.No);
+        }
+
+        [Fact]
+        public void StartCopyCopiesEveryMessageOfTheSelectedMailboxesToTheTarget()
+        {
+            _program.Click(_program.Main, "mnuImapThreads1");
+            _program.Click(_program.Main, "mnuSmtpThreads2");
+            _program.LogInToBoth();
+            Chilkat.Imap.UnlockedByTest = true;
+            var summary = StartCopy();
+            Assert.StartsWith("Message export complete.", summary);
+            // alice's deleted message is skipped, and so is the one already on the target.
+            Assert.Equal(new[] { "mb-tgt-alice:msg-alice-1", "mb-tgt-alice:msg-alice-3", "mb-tgt-carol:msg-carol-1", "mb-tgt-carol:msg-carol-2" },
+                TargetMessages("unitymbxdb1"));
+            Assert.Equal(new[] { "mb-tgt-bob:msg-bob-1" }, TargetMessages("unitymbxdb2"));
+            Assert.Equal("4", _program.Text(_program.Main, "labelMessagesImported"));
+            Assert.Equal("2", _program.Text(_program.Main, "labelMessagesSkipped"));
+            Assert.Equal("Message copy complete.", _program.Text(_program.Main, "labelCurrentState"));
+            Assert.Equal(_program.OnUi(() => _program.Field<ProgressBar>(_program.Main, "progressBar1").Maximum), _program.OnUi(() => _program.Field<ProgressBar>(_program.Main, "progressBar1").Value));
+            var bucket = _program.Main.MessageBucket;
+            Assert.Equal(2, _program.Field<System.Collections.IList>(bucket, "_smtpMessageSessions").Count);
+            Assert.All(bucket.MailstoreList, m => Assert.Single(m.ImapHandlers));
+            var log = System.IO.File.ReadAllText(Calranex.Utility.Logger.CurrentLogFileName);
+            Assert.Contains("Reindexing UnityMbxDb1", log);
+            Assert.Contains("Messages copied:4", log);
+            Assert.Contains("Ending target message count:5", log);
+        }
+
+        [Fact]
+        public void WithTheLicenceCheckInForceTheCopyDoesNotStart()
+        {
+            _program.LogInToBoth();
+            _program.Click(_program.Main, "ButtonStartMessageCopy");
+            Assert.StartsWith("Failed starting IMAP threads", _program.AnswerMessageBox());
+            ProgramUnderTest.WaitFor(() => _program.Text(_program.Main, "labelCurrentState") == "SMTP/IMAP startup failed, check log file for details.");
+            Assert.True(_program.OnUi(() => _program.Field<Button>(_program.Main, "ButtonExit").Enabled));
+            Assert.Empty(TargetMessages("unitymbxdb2"));
+        }
+    
+        [Fact]
+        public void CancelStopsARunningCopy()
+        {
+            ProgramUnderTest.Server(ProgramUnderTest.SourceAddress).ExecuteNonQuery(
+                "INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) " +
+                "SELECT 'bulk-' || n, 'mb-src-dave', E'Subject: bulk ' || n || E'\\r\\n\\r\\nbody\\r\\n' FROM generate_series(1, 3000) n");
+            _program.LogInToBoth();
+            Chilkat.Imap.UnlockedByTest = true;
+            _program.Click(_program.Main, "ButtonStartMessageCopy");
+            // The start handler's last step; the copy has been running for some seconds by then.
+            ProgramUnderTest.WaitFor(() => _program.Text(_program.Main, "labelCurrentState") == "Re storing Gsuite mapping entries for selected messages...");
+            _program.Click(_program.Main, "ButtonCancel");
+            ProgramUnderTest.WaitFor(() => _program.Text(_program.Main, "labelCurrentState") == "Canceled message copy\u2026");
+            System.Threading.Thread.Sleep(3000);
+            var copied = TargetMessages("unitymbxdb2").Length;
+            System.Threading.Thread.Sleep(2000);
+            Assert.Equal(copied, TargetMessages("unitymbxdb2").Length);
+            Assert.InRange(copied, 1, 2999);
+        }
+    }
+}
