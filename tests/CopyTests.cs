@@ -45,6 +45,7 @@ namespace ConnectionMessageShuttle.Tests
             Assert.Equal("4", _program.Text(_program.Main, "labelMessagesImported"));
             Assert.Equal("2", _program.Text(_program.Main, "labelMessagesSkipped"));
             Assert.Equal("Message copy complete.", _program.Text(_program.Main, "labelCurrentState"));
+            Assert.StartsWith("00:00:", _program.Text(_program.Main, "labelTimeElapsed"));
             Assert.Equal(_program.OnUi(() => _program.Field<ProgressBar>(_program.Main, "progressBar1").Maximum), _program.OnUi(() => _program.Field<ProgressBar>(_program.Main, "progressBar1").Value));
             var bucket = _program.Main.MessageBucket;
             Assert.Equal(2, _program.Field<System.Collections.IList>(bucket, "_smtpMessageSessions").Count);
@@ -84,6 +85,53 @@ namespace ConnectionMessageShuttle.Tests
             System.Threading.Thread.Sleep(2000);
             Assert.Equal(copied, TargetMessages("unitymbxdb2").Length);
             Assert.InRange(copied, 1, 2999);
+        }
+    
+        [Fact]
+        public void DeletedMessagesAreCopiedWhenIncluded()
+        {
+            _program.LogInToBoth();
+            _program.Click(_program.Main, "chkIncludeDeletedMessages");
+            Chilkat.Imap.UnlockedByTest = true;
+            StartCopy();
+            Assert.Contains("mb-tgt-alice:msg-alice-2", TargetMessages("unitymbxdb1"));
+            Assert.Equal("1", _program.Text(_program.Main, "labelMessagesSkipped"));
+        }
+
+        [Fact]
+        public void AFullDropFolderAnswerIsReportedAndTheNextSendClearsIt()
+        {
+            // The test's own SMTP server answers the first message 452 (drop folder full), the second 250.
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(ProgramUnderTest.TargetAddress), 0);
+            listener.Start();
+            var answers = new System.Collections.Generic.Queue<string>(new[] { "452 drop folder full", "250 stored" });
+            var server = System.Threading.Tasks.Task.Run(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var reader = new System.IO.StreamReader(client.GetStream()))
+                using (var writer = new System.IO.StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                {
+                    writer.WriteLine("220 test");
+                    var inData = false;
+                    for (string line; (line = reader.ReadLine()) != null;)
+                    {
+                        if (inData) { if (line == ".") { inData = false; writer.WriteLine(answers.Dequeue()); } }
+                        else if (line == "DATA") { inData = true; writer.WriteLine("354 go"); }
+                        else if (line == "QUIT") { writer.WriteLine("221 bye"); return; }
+                        else writer.WriteLine("250 ok");
+                    }
+                }
+            });
+            var session = new Calranex.Migrations.SmtpMessageSessionManager(ProgramUnderTest.Server(ProgramUnderTest.TargetAddress), ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+            var message = new MessageDetails(new Chilkat.Email("From: a@b.example\r\nSubject: s\r\n\r\nbody\r\n"), "alice", "alice@target.example", "tu-alice", "Alice", "UnityMbxDb1", "ms-tgt-1", "mb-tgt-alice", "m1");
+            Assert.False(session.SendMailViaSmtp(message));
+            Assert.Equal(452, session.LastErrorId);
+            Assert.True(GlobalItems.RemoteDropFolderFull);
+            Assert.True(session.SendMailViaSmtp(message));
+            Assert.False(GlobalItems.RemoteDropFolderFull);
+            session.Dispose();
+            Assert.True(server.Wait(10000));
+            listener.Stop();
         }
     }
 }
