@@ -81,6 +81,7 @@ namespace Calranex.UnityConnection.OdbcSdk
                 MessageBox.Show(this, error, "Login failed");
                 return;
             }
+            if (UnityConnectionServerOdbcSdk.PrimaryServer == null) UnityConnectionServerOdbcSdk.PrimaryServer = _server;
             DialogResult = DialogResult.OK;
         }
     }

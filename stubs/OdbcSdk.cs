@@ -44,10 +44,10 @@ namespace Calranex.UnityConnection.OdbcSdk
         public event EventHandler<DebugEventArgs> DebugEvents;
 
         /// <summary>
-        /// The first server signed in to (the program's source); the object picker searches it, since
-        /// its callers name no server.
+        /// The first server signed in to through the login dialog (the program's source); the object
+        /// picker searches it, since its callers name no server.
         /// </summary>
-        public static UnityConnectionServerOdbcSdk PrimaryServer { get; private set; }
+        public static UnityConnectionServerOdbcSdk PrimaryServer { get; internal set; }
 
         /// <summary>Resolves the server's address, signs in to its directory database and reads its version.</summary>
         public bool Login(string pServerName, string pLoginName, string pPassword, out string pError)
@@ -73,7 +73,6 @@ namespace Calranex.UnityConnection.OdbcSdk
                 return false;
             }
             UnityVersionString = table.Rows[0][0].ToString();
-            if (PrimaryServer == null) PrimaryServer = this;
             return true;
         }
 

@@ -9,18 +9,11 @@ namespace ConnectionMessageShuttle.Tests
     {
         private readonly ProgramUnderTest _program = new ProgramUnderTest();
 
-        public void Dispose()
-        {
-            Chilkat.Imap.UnlockedByTest = false;
-            _program.Dispose();
-        }
+        public void Dispose() { _program.Dispose(); }
 
         private static string[] TargetMessages(string pMailstore)
         {
-            System.Data.DataTable table;
-            ProgramUnderTest.Server(ProgramUnderTest.TargetAddress).FillDataTableBlocking(
-                "SELECT mailboxobjectid || ':' || messageobjectid FROM " + pMailstore + ".vw_message ORDER BY 1", out table);
-            return table.Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToArray();
+            return ProgramUnderTest.TargetRows("SELECT mailboxobjectid || ':' || messageobjectid FROM " + pMailstore + ".vw_message ORDER BY 1");
         }
 
         private string StartCopy()
@@ -66,18 +59,11 @@ namespace ConnectionMessageShuttle.Tests
             Assert.True(_program.OnUi(() => _program.Field<Button>(_program.Main, "ButtonExit").Enabled));
             Assert.Empty(TargetMessages("unitymbxdb2"));
         }
-    
+
         [Fact]
         public void CancelStopsARunningCopy()
         {
-            ProgramUnderTest.Server(ProgramUnderTest.SourceAddress).ExecuteNonQuery(
-                "INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) " +
-                "SELECT 'bulk-' || n, 'mb-src-dave', E'Subject: bulk ' || n || E'\\r\\n\\r\\nbody\\r\\n' FROM generate_series(1, 3000) n");
-            _program.LogInToBoth();
-            Chilkat.Imap.UnlockedByTest = true;
-            _program.Click(_program.Main, "ButtonStartMessageCopy");
-            // The start handler's last step; the copy has been running for some seconds by then.
-            ProgramUnderTest.WaitFor(() => _program.Text(_program.Main, "labelCurrentState") == "Re storing Gsuite mapping entries for selected messages...");
+            _program.StartLongCopy(3000);
             _program.Click(_program.Main, "ButtonCancel");
             ProgramUnderTest.WaitFor(() => _program.Text(_program.Main, "labelCurrentState") == "Canceled message copy\u2026");
             System.Threading.Thread.Sleep(3000);
@@ -86,7 +72,7 @@ namespace ConnectionMessageShuttle.Tests
             Assert.Equal(copied, TargetMessages("unitymbxdb2").Length);
             Assert.InRange(copied, 1, 2999);
         }
-    
+
         [Fact]
         public void DeletedMessagesAreCopiedWhenIncluded()
         {

@@ -106,7 +106,13 @@ namespace ConnectionMessageShuttle.Tests
             return found;
         }
 
-        public void WaitClosed(Form pForm) { WaitFor(() => OnUi(() => !Application.OpenForms.Cast<Form>().Contains(pForm))); }
+        /// <summary>Waits until the window is gone and the handler that showed it has gone on.</summary>
+        public void WaitClosed(Form pForm)
+        {
+            WaitFor(() => OnUi(() => !Application.OpenForms.Cast<Form>().Contains(pForm)));
+            Thread.Sleep(200);
+            OnUi(() => { });
+        }
 
         /// <summary>Waits for a message box, answers it and returns its text.</summary>
         public string AnswerMessageBox(DialogResult pAnswer = DialogResult.OK)
@@ -133,12 +139,40 @@ namespace ConnectionMessageShuttle.Tests
             Press(login, "buttonOK");
         }
 
-        public void LogInToBoth()
+        public void LogInToSource()
         {
             LogIn("buttonLoginToSource", SourceAddress);
             WaitFor(() => OnUi(() => Field<Button>(Main, "buttonLoginToTarget").Enabled));
+        }
+
+        public void LogInToBoth()
+        {
+            LogInToSource();
             LogIn("buttonLoginToTarget", TargetAddress);
             WaitFor(() => OnUi(() => Field<Button>(Main, "ButtonStartMessageCopy").Enabled));
+        }
+
+        /// <summary>
+        /// Gives dave pMessages more source messages, logs in, starts the copy behind the licence check
+        /// and waits for the start handler's last step, with the copy still running.
+        /// </summary>
+        public void StartLongCopy(int pMessages)
+        {
+            Server(SourceAddress).ExecuteNonQuery("INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) " +
+                "SELECT 'bulk-' || n, 'mb-src-dave', E'Subject: bulk\\r\\n\\r\\nbody\\r\\n' FROM generate_series(1, ?) n", new object[] { pMessages });
+            LogInToBoth();
+            Chilkat.Imap.UnlockedByTest = true;
+            Click(Main, "ButtonStartMessageCopy");
+            WaitFor(() => Text(Main, "labelCurrentState") == "Re storing Gsuite mapping entries for selected messages...");
+        }
+
+        /// <summary>The rows of a query on the target, each as its values joined by spaces.</summary>
+        public static string[] TargetRows(string pSql)
+        {
+            System.Data.DataTable table;
+            var result = Server(TargetAddress).FillDataTableBlocking(pSql, out table);
+            Assert.True(result.Successful, result.ToString());
+            return table.Rows.Cast<System.Data.DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
         }
 
         public static UnityConnectionServerOdbcSdk Server(string pAddress)
@@ -151,6 +185,7 @@ namespace ConnectionMessageShuttle.Tests
 
         public void Dispose()
         {
+            Chilkat.Imap.UnlockedByTest = false;
             GlobalItems.UserCancelationRequested = true;
             // Open dialogs are closed first, last opened first, so every modal loop ends.
             for (var open = 0; _uiThread.IsAlive && (open = OnUi(() => Application.OpenForms.Count)) > 1;)

@@ -13,8 +13,7 @@ namespace ConnectionMessageShuttle.Tests
         {
             using (var program = new ProgramUnderTest())
             {
-                program.LogIn("buttonLoginToSource", ProgramUnderTest.SourceAddress);
-                ProgramUnderTest.WaitFor(() => program.OnUi(() => program.Field<Button>(program.Main, "buttonLoginToTarget").Enabled));
+                program.LogInToSource();
                 Assert.Equal(ProgramUnderTest.SourceAddress, program.Text(program.Main, "labelSourceServerName"));
                 Assert.Equal("12.5.1.11900-57", program.Text(program.Main, "labelSourceServerVersion"));
                 Assert.Equal("5", program.Text(program.Main, "labelSourceServerUserCount"));
@@ -43,8 +42,7 @@ namespace ConnectionMessageShuttle.Tests
         {
             using (var program = new ProgramUnderTest(false))
             {
-                program.LogIn("buttonLoginToSource", ProgramUnderTest.SourceAddress);
-                ProgramUnderTest.WaitFor(() => program.OnUi(() => program.Field<Button>(program.Main, "buttonLoginToTarget").Enabled));
+                program.LogInToSource();
                 program.LogIn("buttonLoginToTarget", ProgramUnderTest.SourceAddress);
                 Assert.Contains("same", program.AnswerMessageBox());
                 ProgramUnderTest.WaitFor(() => program.OnUi(() => program.Field<Button>(program.Main, "buttonRefreshTargetConnectionServerDetails").Enabled));

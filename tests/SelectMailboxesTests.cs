@@ -101,8 +101,7 @@ namespace ConnectionMessageShuttle.Tests
             ProgramUnderTest.WaitFor(() => _program.OnUi(() => ((ListBox)picker.Controls.Find("listResults", true)[0]).Items.Count == 1));
             _program.OnUi(() => ((ListBox)picker.Controls.Find("listResults", true)[0]).SelectedIndex = 0);
             _program.Press(picker, "buttonOK");
-            _program.WaitClosed(picker);
-            Assert.Equal("Sales Team", _program.Text(_dialog, "textGeneric"));
+            ProgramUnderTest.WaitFor(() => _program.Text(_dialog, "textGeneric") == "Sales Team");
             Assert.Equal(new[] { "bob", "carol" }, Add());
         }
 

@@ -1,4 +1,3 @@
-using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -9,19 +8,9 @@ namespace ConnectionMessageShuttle.Tests
     {
         private readonly ProgramUnderTest _program = new ProgramUnderTest();
 
-        public void Dispose()
-        {
-            Chilkat.Imap.UnlockedByTest = false;
-            _program.Dispose();
-        }
+        public void Dispose() { _program.Dispose(); }
 
-        private static string[] Target(string pSql)
-        {
-            DataTable table;
-            var result = ProgramUnderTest.Server(ProgramUnderTest.TargetAddress).FillDataTableBlocking(pSql, out table);
-            Assert.True(result.Successful, result.ToString());
-            return table.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)).ToArray();
-        }
+        private static string[] Target(string pSql) { return ProgramUnderTest.TargetRows(pSql); }
 
         private static string[] Devices() { return Target("SELECT objectid, active FROM vw_notificationdevice ORDER BY objectid"); }
 
@@ -33,13 +22,7 @@ namespace ConnectionMessageShuttle.Tests
         /// <summary>Starts a copy long enough to look at the target while it runs; returns the devices and handlers then.</summary>
         private System.Tuple<string[], string[]> CopyAndLookDuringIt()
         {
-            ProgramUnderTest.Server(ProgramUnderTest.SourceAddress).ExecuteNonQuery(
-                "INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) " +
-                "SELECT 'bulk-' || n, 'mb-src-dave', E'Subject: bulk\\r\\n\\r\\nbody\\r\\n' FROM generate_series(1, 300) n");
-            _program.LogInToBoth();
-            Chilkat.Imap.UnlockedByTest = true;
-            _program.Click(_program.Main, "ButtonStartMessageCopy");
-            ProgramUnderTest.WaitFor(() => _program.Text(_program.Main, "labelCurrentState") == "Re storing Gsuite mapping entries for selected messages...");
+            _program.StartLongCopy(300);
             var during = System.Tuple.Create(Devices(), Handlers());
             Assert.StartsWith("Message export complete.", _program.AnswerMessageBox(DialogResult.No));
             return during;
