@@ -23,8 +23,8 @@ start_server() { # name address is_source
   as_pg "$PGBIN/pg_ctl" -D "$dir/data" -l "$dir/postgres.log" -w \
     -o "-c listen_addresses=$2 -p $port -c unix_socket_directories=$dir" start >/dev/null
   if [ -n "$fresh" ]; then
-    as_pg psql -q -h "$dir" -p $port -U postgres -d postgres -v ON_ERROR_STOP=1 \
-      -c "CREATE ROLE $LOGIN LOGIN PASSWORD '$PASSWORD'" -c "CREATE DATABASE unitydirdb OWNER $LOGIN"
+    echo 'CREATE ROLE :"login" LOGIN PASSWORD :'"'password'"'; CREATE DATABASE unitydirdb OWNER :"login";' |
+      as_pg psql -q -h "$dir" -p $port -U postgres -d postgres -v ON_ERROR_STOP=1 -v login="$LOGIN" -v password="$PASSWORD"
     load_data "$1" "$3"
   fi
   nohup mono "$STATE/bin/ConnectionService.exe" "$2" "$LOGIN" "$PASSWORD" >"$dir/service.log" 2>&1 &
@@ -32,8 +32,9 @@ start_server() { # name address is_source
 }
 
 load_data() { # name is_source: drops what the login owns, then loads the schema and sample data
-  as_pg psql -q -h "$STATE/$1" -p 20532 -U "$LOGIN" -d unitydirdb -v ON_ERROR_STOP=1 -v source="$2" \
-    -c "SET client_min_messages = warning" -c "DROP OWNED BY $LOGIN" -c "CREATE SCHEMA IF NOT EXISTS public" -f "$HERE/schema.sql" -f "$HERE/sample-data.sql" >/dev/null
+  echo 'SET client_min_messages = warning; DROP OWNED BY :"login"; CREATE SCHEMA IF NOT EXISTS public;' |
+    as_pg psql -q -h "$STATE/$1" -p 20532 -U "$LOGIN" -d unitydirdb -v ON_ERROR_STOP=1 -v source="$2" -v login="$LOGIN" \
+      -f - -f "$HERE/schema.sql" -f "$HERE/sample-data.sql" >/dev/null
 }
 
 stop_server() { # name

@@ -159,7 +159,7 @@ namespace ConnectionMessageShuttle.Tests
         public void StartLongCopy(int pMessages)
         {
             Server(SourceAddress).ExecuteNonQuery("INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) " +
-                "SELECT 'bulk-' || n, 'mb-src-dave', E'Subject: bulk\\r\\n\\r\\nbody\\r\\n' FROM generate_series(1, ?) n", new object[] { pMessages });
+                "SELECT ? || n, ?, ? FROM generate_series(1, ?) n", new object[] { "bulk-", "mb-src-dave", "Subject: bulk\r\n\r\nbody\r\n", pMessages });
             LogInToBoth();
             Chilkat.Imap.UnlockedByTest = true;
             Click(Main, "ButtonStartMessageCopy");

@@ -75,7 +75,7 @@ namespace ConnectionMessageShuttle.Tests
             {
                 program.LogInToBoth();
                 ProgramUnderTest.Server(ProgramUnderTest.TargetAddress).ExecuteNonQuery(
-                    "INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) VALUES ('new-1', 'mb-tgt-frank', 'x')");
+                    "INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) VALUES (?, ?, ?)", new object[] { "new-1", "mb-tgt-frank", "x" });
                 program.Click(program.Main, "buttonRefreshTargetConnectionServerDetails");
                 ProgramUnderTest.WaitFor(() => program.Text(program.Main, "labelTargetServerMessageCount") == "2");
             }

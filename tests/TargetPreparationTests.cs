@@ -78,7 +78,7 @@ namespace ConnectionMessageShuttle.Tests
         [Fact]
         public void OnAnOlderTargetGSuiteIsLeftAlone()
         {
-            ProgramUnderTest.Server(ProgramUnderTest.TargetAddress).ExecuteNonQuery("UPDATE vw_version SET version = '12.5.1.11900-57'");
+            ProgramUnderTest.Server(ProgramUnderTest.TargetAddress).ExecuteNonQuery("UPDATE vw_version SET version = ?", new object[] { "12.5.1.11900-57" });
             _program.LogInToBoth();
             Chilkat.Imap.UnlockedByTest = true;
             _program.Click(_program.Main, "ButtonStartMessageCopy");

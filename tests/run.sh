@@ -8,5 +8,5 @@ export MONO_IOMAP=all CMS_STATE_DIR=${CMS_STATE_DIR:-$state/servers}
 dotnet build tests/ConnectionMessageShuttle.Tests.csproj -nologo -v q
 bash stubs/servers.sh start
 trap 'bash stubs/servers.sh stop' EXIT
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+runner=$(dotnet nuget locals global-packages -l | sed "s/^[^:]*: *//")/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Debug/net48/ConnectionMessageShuttle.Tests.dll -noshadow "$@"
