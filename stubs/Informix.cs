@@ -77,17 +77,31 @@ namespace IBM.Data.Informix
             return command;
         }
 
-        public IfxDataReader ExecuteReader() { return new IfxDataReader(ToOdbc().ExecuteReader()); }
-        public int ExecuteNonQuery() { return ToOdbc().ExecuteNonQuery(); }
+        public IfxDataReader ExecuteReader()
+        {
+            var command = ToOdbc();
+            return new IfxDataReader(command, command.ExecuteReader());
+        }
+
+        public int ExecuteNonQuery()
+        {
+            using (var command = ToOdbc()) return command.ExecuteNonQuery();
+        }
     }
 
     public class IfxDataReader
     {
+        private readonly OdbcCommand _command;
         private readonly OdbcDataReader _reader;
-        internal IfxDataReader(OdbcDataReader pReader) { _reader = pReader; }
+        internal IfxDataReader(OdbcCommand pCommand, OdbcDataReader pReader) { _command = pCommand; _reader = pReader; }
         public bool HasRows { get { return _reader.HasRows; } }
         public bool Read() { return _reader.Read(); }
         public object this[string pName] { get { return _reader[pName]; } }
-        public void Close() { _reader.Close(); }
+        /// <summary>Closes the reader and the command it came from.</summary>
+        public void Close()
+        {
+            _reader.Close();
+            _command.Dispose();
+        }
     }
 }

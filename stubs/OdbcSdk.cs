@@ -94,21 +94,20 @@ namespace Calranex.UnityConnection.OdbcSdk
             return connection;
         }
 
-        private OdbcCommand NewCommand(OdbcConnection pConnection, string pSql, IEnumerable<object> pParams)
+        /// <summary>Runs the work on a command of the statement, on a connection of its own; both are closed after.</summary>
+        private DbFetchResult Run(string pSql, IEnumerable<object> pParams, Action<OdbcCommand> pWork)
         {
             var sql = ToPostgreSql(pSql);
             if (DebugMode && DebugEvents != null) DebugEvents(this, new DebugEventArgs { Line = sql });
-            var command = new OdbcCommand(sql, pConnection);
-            foreach (var param in pParams ?? Enumerable.Empty<object>())
-                command.Parameters.AddWithValue("", param ?? DBNull.Value);
-            return command;
-        }
-
-        private DbFetchResult Run(Action<OdbcConnection> pWork)
-        {
             try
             {
-                using (var connection = Open()) pWork(connection);
+                using (var connection = Open())
+                using (var command = new OdbcCommand(sql, connection))
+                {
+                    foreach (var param in pParams ?? Enumerable.Empty<object>())
+                        command.Parameters.AddWithValue("", param ?? DBNull.Value);
+                    pWork(command);
+                }
                 return new DbFetchResult { Successful = true };
             }
             catch (Exception e)
@@ -122,7 +121,7 @@ namespace Calranex.UnityConnection.OdbcSdk
         public DbFetchResult FillDataTableBlocking(string pSql, out DataTable pTable, bool pLogErrors = false, params object[] pParams)
         {
             var table = new DataTable();
-            var result = Run(c => { using (var adapter = new OdbcDataAdapter(NewCommand(c, pSql, pParams))) adapter.Fill(table); });
+            var result = Run(pSql, pParams, c => { using (var adapter = new OdbcDataAdapter(c)) adapter.Fill(table); });
             pTable = table;
             return result;
         }
@@ -131,7 +130,7 @@ namespace Calranex.UnityConnection.OdbcSdk
         public int GetCount(string pSql, params object[] pParams)
         {
             var count = -1;
-            Run(c => count = Convert.ToInt32(NewCommand(c, pSql, pParams).ExecuteScalar()));
+            Run(pSql, pParams, c => count = Convert.ToInt32(c.ExecuteScalar()));
             return count;
         }
 
@@ -139,7 +138,7 @@ namespace Calranex.UnityConnection.OdbcSdk
         public int ExecuteNonQuery(string pSql, object[] pParams = null)
         {
             var rows = -1;
-            Run(c => rows = NewCommand(c, pSql, pParams).ExecuteNonQuery());
+            Run(pSql, pParams, c => rows = c.ExecuteNonQuery());
             return rows;
         }
 
@@ -176,7 +175,7 @@ namespace Calranex.UnityConnection.OdbcSdk
             var casts = new Dictionary<DbParamType, string> { { DbParamType.VarChar, "varchar" }, { DbParamType.Int, "int" }, { DbParamType.Bool, "boolean" } };
             var sql = "CALL " + _procName + "(" + string.Join(", ", _procParams.Select(p => p.Item1 + " => ?::" + casts[p.Item2])) + ")";
             var values = _procParams.Select(p => p.Item2 == DbParamType.Bool ? (object)(Convert.ToBoolean(p.Item3) ? "true" : "false") : p.Item3).ToArray();
-            return Run(c => NewCommand(c, sql, values).ExecuteNonQuery());
+            return Run(sql, values, c => c.ExecuteNonQuery());
         }
 
         /// <summary>Compares the server's dotted version (for example 14.0.1.10000-12) with the one given.</summary>

@@ -194,7 +194,7 @@ namespace ConnectionMessageShuttle.Tests
                 Thread.Sleep(100);
             }
             if (_uiThread.IsAlive) OnUi(() => Application.Exit());
-            _uiThread.Join(20000);
+            if (!_uiThread.Join(20000)) Console.WriteLine("UI THREAD STUCK; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " [" + f.Text + "]")));
         }
     }
 }

@@ -57,7 +57,8 @@ namespace ConnectionService
         internal static DataTable Query(string pSql, params object[] pValues)
         {
             using (var connection = Open())
-            using (var adapter = new OdbcDataAdapter(Command(connection, pSql, pValues)))
+            using (var command = Command(connection, pSql, pValues))
+            using (var adapter = new OdbcDataAdapter(command))
             {
                 var table = new DataTable();
                 adapter.Fill(table);
@@ -68,7 +69,8 @@ namespace ConnectionService
         internal static void Execute(string pSql, params object[] pValues)
         {
             using (var connection = Open())
-                Command(connection, pSql, pValues).ExecuteNonQuery();
+            using (var command = Command(connection, pSql, pValues))
+                command.ExecuteNonQuery();
         }
 
         private static OdbcConnection Open()
