@@ -193,8 +193,13 @@ namespace ConnectionMessageShuttle.Tests
                 OnUi(() => Application.OpenForms[open - 1].Close());
                 Thread.Sleep(100);
             }
-            if (_uiThread.IsAlive) OnUi(() => Application.Exit());
-            if (!_uiThread.Join(20000)) Console.WriteLine("UI THREAD STUCK; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " [" + f.Text + "]")));
+            // An Exit that a handler's own DoEvents takes is lost, so it is asked again until the thread ends.
+            for (var tries = 0; tries < 20 && _uiThread.IsAlive; tries++)
+            {
+                try { OnUi(() => Application.Exit()); }
+                catch (Exception) { }
+                _uiThread.Join(1000);
+            }
         }
     }
 }
