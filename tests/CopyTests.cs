@@ -85,39 +85,59 @@ namespace ConnectionMessageShuttle.Tests
         }
 
         [Fact]
-        public void AFullDropFolderAnswerIsReportedAndTheNextSendClearsIt()
+        public void AMessageTheTargetRefusesWithAFullDropFolderIsSentAgain()
         {
-            // The test's own SMTP server answers the first message 452 (drop folder full), the second 250.
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(ProgramUnderTest.TargetAddress), 0);
-            listener.Start();
-            var answers = new System.Collections.Generic.Queue<string>(new[] { "452 drop folder full", "250 stored" });
-            var server = System.Threading.Tasks.Task.Run(() =>
+            _program.LogInToBoth();
+            // The target's SMTP service is replaced by the test's own, which answers the first message 452.
+            ProgramUnderTest.RunScript("-c 'kill $(cat \"${CMS_STATE_DIR:-/tmp/cms-servers}/target/service.pid\")'");
+            var accepted = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var refusals = 1;
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(ProgramUnderTest.TargetAddress), 25);
+            listener.Server.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.ReuseAddress, true);
+            ProgramUnderTest.WaitFor(() => { try { listener.Start(); return true; } catch (System.Net.Sockets.SocketException) { return false; } });
+            System.Threading.Tasks.Task.Run(() =>
             {
-                using (var client = listener.AcceptTcpClient())
-                using (var reader = new System.IO.StreamReader(client.GetStream()))
-                using (var writer = new System.IO.StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
-                {
-                    writer.WriteLine("220 test");
-                    var inData = false;
-                    for (string line; (line = reader.ReadLine()) != null;)
+                for (System.Net.Sockets.TcpClient client; (client = Accept(listener)) != null;)
+                    System.Threading.Tasks.Task.Run(() =>
                     {
-                        if (inData) { if (line == ".") { inData = false; writer.WriteLine(answers.Dequeue()); } }
-                        else if (line == "DATA") { inData = true; writer.WriteLine("354 go"); }
-                        else if (line == "QUIT") { writer.WriteLine("221 bye"); return; }
-                        else writer.WriteLine("250 ok");
-                    }
-                }
+                        using (client)
+                        using (var reader = new System.IO.StreamReader(client.GetStream()))
+                        using (var writer = new System.IO.StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+                        {
+                            writer.WriteLine("220 test");
+                            string id = null;
+                            for (string line; (line = reader.ReadLine()) != null && line != "QUIT";)
+                            {
+                                if (id != null && line != ".") { if (line.StartsWith("x-CalranexUnity-DbMessageId: ")) id = line.Substring(29); continue; }
+                                if (line == "DATA") { id = ""; writer.WriteLine("354 go"); continue; }
+                                if (line == "." && System.Threading.Interlocked.Decrement(ref refusals) >= 0) writer.WriteLine("452 drop folder full");
+                                else if (line == ".") { accepted.Enqueue(id); writer.WriteLine("250 stored"); }
+                                else writer.WriteLine("250 ok");
+                                if (line == ".") id = null;
+                            }
+                        }
+                    });
             });
-            var session = new Calranex.Migrations.SmtpMessageSessionManager(ProgramUnderTest.Server(ProgramUnderTest.TargetAddress), ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
-            var message = new MessageDetails(new Chilkat.Email("From: a@b.example\r\nSubject: s\r\n\r\nbody\r\n"), "alice", "alice@target.example", "tu-alice", "Alice", "UnityMbxDb1", "ms-tgt-1", "mb-tgt-alice", "m1");
-            Assert.False(session.SendMailViaSmtp(message));
-            Assert.Equal(452, session.LastErrorId);
-            Assert.True(GlobalItems.RemoteDropFolderFull);
-            Assert.True(session.SendMailViaSmtp(message));
-            Assert.False(GlobalItems.RemoteDropFolderFull);
-            session.Dispose();
-            Assert.True(server.Wait(10000));
-            listener.Stop();
+            try
+            {
+                Chilkat.Imap.UnlockedByTest = true;
+                StartCopy();
+                Assert.Equal(new[] { "msg-alice-1", "msg-bob-1", "msg-carol-1", "msg-carol-2" }, accepted.OrderBy(i => i).ToArray());
+                Assert.Equal("4", _program.Text(_program.Main, "labelMessagesImported"));
+                Assert.False(GlobalItems.RemoteDropFolderFull);
+                Assert.Contains("(warning) message rejected because drop folder was full", System.IO.File.ReadAllText(Calranex.Utility.Logger.CurrentLogFileName));
+            }
+            finally
+            {
+                listener.Stop();
+                ProgramUnderTest.RunScript("stubs/servers.sh start");
+            }
+        }
+
+        private static System.Net.Sockets.TcpClient Accept(System.Net.Sockets.TcpListener pListener)
+        {
+            try { return pListener.AcceptTcpClient(); }
+            catch (System.Exception) { return null; }
         }
     }
 }
