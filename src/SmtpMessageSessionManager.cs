@@ -17,7 +17,7 @@ namespace Calranex.Migrations
     /// One SMTP session to the target server's SMTP service; each message goes to the target
     /// mailbox's SMTP address.
     /// </summary>
-    public class SmtpMessageSessionManager : IDisposable
+    public class SmtpMessageSessionManager
     {
         private const int DropFolderFullStatus = 452;
         private readonly MailMan _mailMan;
@@ -42,11 +42,6 @@ namespace Calranex.Migrations
             if (!sent)
                 Logger.Log("(error) sending message " + pMessage + " via SMTP: " + _mailMan.LastErrorText);
             return sent;
-        }
-
-        public void Dispose()
-        {
-            _mailMan.Dispose();
         }
     }
 }

@@ -233,7 +233,7 @@ namespace Chilkat
             return m.Success ? m.Groups[1].Value : null;
         }
 
-        public void AddHeaderField(string pName, string pValue)
+        internal void AddHeaderField(string pName, string pValue)
         {
             _mime = pName + ": " + pValue + "\r\n" + _mime;
         }

@@ -31,7 +31,7 @@ namespace Calranex.UnityConnection.OdbcSdk
 
     public class UnityConnectionServerOdbcSdk
     {
-        public const int DatabasePort = 20532;
+        private const int DatabasePort = 20532;
         private readonly List<Tuple<string, DbParamType, object>> _procParams = new List<Tuple<string, DbParamType, object>>();
         private string _procName;
 
