@@ -260,7 +260,7 @@ namespace Chilkat
     }
 
     /// <summary>An SMTP client that keeps its session open between messages.</summary>
-    public class MailMan : IDisposable
+    public class MailMan
     {
         private TextConnection _connection;
 
@@ -305,7 +305,7 @@ namespace Chilkat
             }
         }
 
-        public void CloseSmtpConnection()
+        private void CloseSmtpConnection()
         {
             if (_connection == null) return;
             try { _connection.WriteLine("QUIT"); } catch (Exception) { }
@@ -313,7 +313,6 @@ namespace Chilkat
             _connection = null;
         }
 
-        public void Dispose() { CloseSmtpConnection(); }
 
         private bool Reset()
         {

@@ -12,7 +12,7 @@ namespace IBM.Data.Informix
     public enum IfxType { NVarChar }
 
     /// <summary>Takes the Informix connection string: Host and Service are the address and port, Database the database.</summary>
-    public class IfxConnection : IDisposable
+    public class IfxConnection
     {
         internal readonly OdbcConnection Odbc;
 
@@ -28,7 +28,6 @@ namespace IBM.Data.Informix
         public void Open() { Odbc.Open(); }
         public void Close() { Odbc.Close(); }
         public IfxTransaction BeginTransaction() { return new IfxTransaction(Odbc.BeginTransaction()); }
-        public void Dispose() { Odbc.Dispose(); }
     }
 
     public class IfxTransaction

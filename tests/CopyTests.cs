@@ -56,7 +56,7 @@ namespace ConnectionMessageShuttle.Tests
             _program.Click(_program.Main, "ButtonStartMessageCopy");
             Assert.StartsWith("Failed starting IMAP threads", _program.AnswerMessageBox());
             ProgramUnderTest.WaitFor(() => _program.Text(_program.Main, "labelCurrentState") == "SMTP/IMAP startup failed, check log file for details.");
-            Assert.True(_program.OnUi(() => _program.Field<Button>(_program.Main, "ButtonExit").Enabled));
+            Assert.True(_program.Enabled("ButtonExit"));
             Assert.Empty(TargetMessages("unitymbxdb2"));
         }
 

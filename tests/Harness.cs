@@ -97,6 +97,8 @@ namespace ConnectionMessageShuttle.Tests
             Post(() => { if (item is Button) ((Button)item).PerformClick(); else ((ToolStripItem)item).PerformClick(); });
         }
 
+        public bool Enabled(string pButton) { return OnUi(() => Field<Button>(Main, pButton).Enabled); }
+
         public string Text(object pOwner, string pName) { return OnUi(() => Field<Control>(pOwner, pName).Text); }
 
         public T WaitForForm<T>(Func<T, bool> pCondition = null) where T : Form
@@ -142,14 +144,14 @@ namespace ConnectionMessageShuttle.Tests
         public void LogInToSource()
         {
             LogIn("buttonLoginToSource", SourceAddress);
-            WaitFor(() => OnUi(() => Field<Button>(Main, "buttonLoginToTarget").Enabled));
+            WaitFor(() => Enabled("buttonLoginToTarget"));
         }
 
         public void LogInToBoth()
         {
             LogInToSource();
             LogIn("buttonLoginToTarget", TargetAddress);
-            WaitFor(() => OnUi(() => Field<Button>(Main, "ButtonStartMessageCopy").Enabled));
+            WaitFor(() => Enabled("ButtonStartMessageCopy"));
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace ConnectionMessageShuttle.Tests
                 Assert.Equal("12.5.1.11900-57", program.Text(program.Main, "labelSourceServerVersion"));
                 Assert.Equal("5", program.Text(program.Main, "labelSourceServerUserCount"));
                 Assert.Equal("7", program.Text(program.Main, "labelSourceServerMessageCount"));
-                Assert.False(program.OnUi(() => program.Field<Button>(program.Main, "buttonLoginToSource").Enabled));
+                Assert.False(program.Enabled("buttonLoginToSource"));
             }
         }
 
@@ -33,7 +33,7 @@ namespace ConnectionMessageShuttle.Tests
                 program.Press(login, "buttonCancel");
                 program.WaitClosed(login);
                 Assert.Equal("{none}", program.Text(program.Main, "labelSourceServerName"));
-                Assert.False(program.OnUi(() => program.Field<Button>(program.Main, "buttonLoginToTarget").Enabled));
+                Assert.False(program.Enabled("buttonLoginToTarget"));
             }
         }
 
@@ -45,9 +45,9 @@ namespace ConnectionMessageShuttle.Tests
                 program.LogInToSource();
                 program.LogIn("buttonLoginToTarget", ProgramUnderTest.SourceAddress);
                 Assert.Contains("same", program.AnswerMessageBox());
-                ProgramUnderTest.WaitFor(() => program.OnUi(() => program.Field<Button>(program.Main, "buttonRefreshTargetConnectionServerDetails").Enabled));
+                ProgramUnderTest.WaitFor(() => program.Enabled("buttonRefreshTargetConnectionServerDetails"));
                 Assert.Equal("{none}", program.Text(program.Main, "labelTargetServerName"));
-                Assert.False(program.OnUi(() => program.Field<Button>(program.Main, "ButtonStartMessageCopy").Enabled));
+                Assert.False(program.Enabled("ButtonStartMessageCopy"));
             }
         }
 
@@ -64,7 +64,7 @@ namespace ConnectionMessageShuttle.Tests
                 Assert.Equal("4", program.Text(program.Main, "labelOverlappingUsers"));
                 Assert.Equal("4", program.Text(program.Main, "labelMailboxesSelected"));
                 Assert.Equal("6", program.Text(program.Main, "label1TotalMessagesToCopy"));
-                Assert.False(program.OnUi(() => program.Field<Button>(program.Main, "buttonLoginToTarget").Enabled));
+                Assert.False(program.Enabled("buttonLoginToTarget"));
             }
         }
 

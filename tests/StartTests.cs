@@ -16,7 +16,7 @@ namespace ConnectionMessageShuttle.Tests
                 Assert.Equal("Unity Connection Message Shuttle", program.OnUi(() => program.Main.Text));
                 Assert.NotNull(program.OnUi(() => program.Main.Icon));
                 Assert.NotNull(program.OnUi(() => program.Field<Button>(program.Main, "buttonLoginToSource").Image));
-                Assert.False(program.OnUi(() => program.Field<Button>(program.Main, "buttonLoginToTarget").Enabled));
+                Assert.False(program.Enabled("buttonLoginToTarget"));
             }
         }
 
