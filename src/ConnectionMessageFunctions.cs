@@ -95,7 +95,6 @@ namespace Calranex.Unity.Connection.MessageShuttle
             _mailboxesProcessed = 1;
             _progressDisplayUpdate = pProgressUpdateFunction;
             _messageImportFinished = pMessageImportComplete;
-            _processingPriority = 0;
             _includeDeletedMessages = pIncludeDeletedMessages;
             _maxMessageAgeInDays = pMaximumMessageAgeInDays;
         }
@@ -194,7 +193,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             }
 
             if (pIncramentCount)
-                _messagesFetchedFromServer++;
+                System.Threading.Interlocked.Increment(ref _messagesFetchedFromServer);
 
             Logger.Log(string.Format("    Messages in queue={0}, messages fetched={1}", _messageQueue.Count, _messagesFetchedFromServer));
 
@@ -205,8 +204,9 @@ namespace Calranex.Unity.Connection.MessageShuttle
 
             if (_progressDisplayUpdate != null)
                 _progressDisplayUpdate(_messagesFetchedFromServer, _messagesSentToServer, _messageQueue.Count, _messagesSkipped);
-            //If our queue is full, pause and let some of the transfer threads catch up first
-            while (_messageQueue.Count > MaxMessageQueueSize)
+            //If our queue is full, pause and let some of the transfer threads catch up first; a transfer
+            //thread putting a message back (pIncramentCount false) must not wait on itself
+            while (pIncramentCount && _messageQueue.Count > MaxMessageQueueSize)
             {
                 System.Threading.Thread.Sleep(FullQueueSleepTime);
             }
@@ -479,7 +479,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 if (email == null)
                 {
                     Logger.Log(string.Format("(error) fetching email via IMAP from user={2}. Message index={0}, message ID={3}, error={1}.", x, pImap.LastErrorText, pMailboxDetails.UserAlias, messageSet.GetId(x)));
-                    _messagesSkipped++;
+                    System.Threading.Interlocked.Increment(ref _messagesSkipped);
                     _progressDisplayUpdate(_messagesFetchedFromServer, _messagesSentToServer, _messageQueue.Count, _messagesSkipped);
 
                     continue;
@@ -490,8 +490,9 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 if (IsMessageIdPresentInMailstore(messageId, pMailboxDetails.UserTargetMailstoreName, pMailboxDetails.UserTargerMailboxId))
                 {
                     Logger.Log("        Skipping adding message to processing queue as it's already in the target mailstore database:" + messageId);
-                    _messagesSkipped++;
+                    System.Threading.Interlocked.Increment(ref _messagesSkipped);
                     _progressDisplayUpdate(_messagesFetchedFromServer, _messagesSentToServer, _messageQueue.Count, _messagesSkipped);
+                    email.Dispose();
                     continue;
                 }
 
@@ -499,8 +500,9 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 if (email.GetHeaderField("ckx-imap-deleted") != null && email.GetHeaderField("ckx-imap-deleted").Equals("YES", StringComparison.CurrentCultureIgnoreCase) && !_includeDeletedMessages)
                 {
                     Logger.Log("        Skipping deleted message to processing queue");
-                    _messagesSkipped++;
+                    System.Threading.Interlocked.Increment(ref _messagesSkipped);
                     _progressDisplayUpdate(_messagesFetchedFromServer, _messagesSentToServer, _messageQueue.Count, _messagesSkipped);
+                    email.Dispose();
                     continue;
                 }
 
@@ -508,8 +510,9 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 if (email.EmailDate < _oldestMessageDateAllowed)
                 {
                     Logger.Log(string.Format("        Skipping message older than {0} days old based on user settings", _maxMessageAgeInDays));
-                    _messagesSkipped++;
+                    System.Threading.Interlocked.Increment(ref _messagesSkipped);
                     _progressDisplayUpdate(_messagesFetchedFromServer, _messagesSentToServer, _messageQueue.Count, _messagesSkipped);
+                    email.Dispose();
                     continue;
                 }
                 try
@@ -522,6 +525,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 catch (Exception e)
                 {
                     Logger.Log("(error) getting message details for user off target server for mailbox=" + pMailboxDetails + ", error=" + e);                    
+                    email.Dispose();
                 }
 
             }
@@ -582,17 +586,21 @@ namespace Calranex.Unity.Connection.MessageShuttle
 
                 if (!pSmtpMessageSession.SendMailViaSmtp(message))
                 {
-                    //do not dispose the message if it didn't send so we can resend it later
+                    //do not dispose the message if the server is backlogged so we can resend it later
                     if (pSmtpMessageSession.LastErrorId == 452)
                     {
                         //this means the server is backlogged - re-add it to the queue for replay
                         Logger.Log("(warning) message rejected because drop folder was full - adding back to message queue to process", writeToLogFile: true, writeToScreen: true);
                         AddMessageToProcessingQueue(message, false);
                     }
+                    else
+                    {
+                        message.Dispose();
+                    }
                 }
                 else
                 {
-                    _messagesSentToServer++;
+                    System.Threading.Interlocked.Increment(ref _messagesSentToServer);
                     Logger.Log(string.Format("** Sending message to server for user={0} on target mailstore={1}, messageid={2} **", message.Alias, message.TargetMailstoreName, message.SourceMessageId), true, true);
                     Logger.Log("Messages sent to server="+_messagesSentToServer);
                     message.Dispose();

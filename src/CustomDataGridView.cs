@@ -40,6 +40,10 @@ namespace Calranex.Unity.Connection.MessageShuttle
             {
                 lAvailableWidth -= VerticalScrollBar.Width;
             }
+            if (RowHeadersVisible)
+            {
+                lAvailableWidth -= RowHeadersWidth;
+            }
             if (lAvailableWidth > 0)
             {
                 var lFillWidth = lFillColumn.Width + lAvailableWidth;

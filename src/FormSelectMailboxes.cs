@@ -421,6 +421,8 @@ namespace Calranex.Unity.Connection.MessageShuttle
             {
                 Logger.Log("(error) fetching users for extension check in AddUsersByExtensionRange in FrmChooseSubscribers:" +
                                      fetchResult);
+                Cursor.Current = Cursors.Default;
+                buttonAddRowsToGrid.Enabled = true;
                 return;
             }
             // now evaluate rows for extension matches
@@ -658,7 +660,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                         }
                         goodRows++;
                     }
-                    catch (MalformedLineException) { }
+                    catch (MalformedLineException) { skippedRows++; }
                 }
                 UpdateGridDisplay();
                 Logger.Log("CSV parse complete. " + goodRows + " good rows found with matching subscribers and " + skippedRows + " rows that were malformed or did not correspond to any subscribers in the database.", true, true, false, false, true);
@@ -715,11 +717,13 @@ namespace Calranex.Unity.Connection.MessageShuttle
 
         private delegate void CloseSplashDelegate();
         /// <summary>
-        /// May run on the worker thread, so it marshals the Close to the splash's own thread.
+        /// May run on the worker thread, so it marshals the Close to the splash's own thread. The
+        /// worker can get here before ShowDialog has shown the splash, so it waits for that first.
         /// </summary>
         private void CloseSplash()
         {
             if (_splashScreen == null) return;
+            while (!_splashScreen.Visible) Thread.Sleep(10);
             if (_splashScreen.InvokeRequired)
             {
                 _splashScreen.Invoke(new CloseSplashDelegate(CloseSplash));

@@ -113,7 +113,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             {
                 
                 Logger.Log("(Error) Not able to restore gsuite mapping, rolling back  : " + e.Message, true, true);
-                command.Transaction.Rollback();
+                if (command.Transaction != null) command.Transaction.Rollback();
                 
             }
             finally
@@ -127,8 +127,8 @@ namespace Calranex.Unity.Connection.MessageShuttle
            
         }
         /// <summary>
-        /// Returns null if formatting throws; an unparsable input leaves pdate at
-        /// DateTime.MinValue, which formats as "0001-01-01 00:00:00" rather than failing.
+        /// Returns null if the input does not parse, for example an empty or null timestamp, or if
+        /// formatting throws.
         /// </summary>
         private string convertDateFormatToInformix(string pmdbdate)
         {
@@ -136,7 +136,8 @@ namespace Calranex.Unity.Connection.MessageShuttle
             try
             {
                 DateTime pdate;
-                DateTime.TryParse(pmdbdate, out pdate);
+                if (!DateTime.TryParse(pmdbdate, out pdate))
+                    return null;
                 // The value is round-tripped through the current culture's string form, then
                 // written as "yyyy-MM-dd HH:mm:ss", for example "2019-03-05 14:07:00".
                 _informixDate = Convert.ToDateTime(pdate.ToString()).ToString("yyyy-MM-dd HH:mm:ss");
@@ -182,10 +183,13 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 {
                     
                     IfxParameter p = new IfxParameter();
-                    // Strings are bound as NVarChar; any other value is bound by its ToString()
-                    // text, and a null value throws here and is only logged, leaving a partial
-                    // parameter list.
-                    if (param.GetType() == typeof(string))
+                    // Strings are bound as NVarChar, a null value as DBNull; any other value is
+                    // bound by its ToString() text.
+                    if (param == null)
+                    {
+                        pCommand.Parameters.Add("", DBNull.Value);
+                    }
+                    else if (param.GetType() == typeof(string))
                     {
                         p.IfxType = IfxType.NVarChar;
                         p.Value = param;

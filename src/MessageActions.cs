@@ -149,8 +149,8 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 cxnServer.AddCommandParam("pDeliveryReceiptAction", DbParamType.Int, oMessageAction.DeliveryReceiptAction);
                 cxnServer.AddCommandParam("pEmailAction", DbParamType.Int, oMessageAction.EmailAction);
             }
-            // A restore failure is logged and returns false, but ReEnableAllMessageActions ignores
-            // it and still clears the entry.
+            // A restore failure is logged and returns false, and ReEnableAllMessageActions keeps
+            // the entry.
             DbFetchResult dbfr = cxnServer.ExecuteProc();
             if (!dbfr.Successful)
             {
@@ -172,13 +172,12 @@ namespace Calranex.Unity.Connection.MessageShuttle
             }
 
             Logger.Log(string.Format("ReEnabling {0} user's message actions that were disabled during message import", _disabledMessageActionList.Count), true, true);
-            foreach (MessageActionTarget mat in _disabledMessageActionList)
+            // Only restored entries leave the list, so a second call tries the failed ones again.
+            foreach (MessageActionTarget mat in _disabledMessageActionList.ToArray())
             {
-                ChangeRelayStateForMessageAction(mat, false);
+                if (ChangeRelayStateForMessageAction(mat, false))
+                    _disabledMessageActionList.Remove(mat);
             }
-            // Cleared after the attempt, so a second call does nothing even if some restores
-            // failed.
-            _disabledMessageActionList.Clear();
         }
     }
 }

@@ -122,14 +122,14 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 return;
             }
             Logger.Log(string.Format("ReEnabling {0} notification devices that were disabled during message import", _disabledNotificationDeviceList.Count), true, true);
-            foreach (NotificationDeviceTarget notificationDevice in _disabledNotificationDeviceList)
+            foreach (NotificationDeviceTarget notificationDevice in _disabledNotificationDeviceList.ToArray())
             {
                 Logger.Log(string.Format("    Enabling device of type {0} for user={1}", notificationDevice.NotificationDeviceType, notificationDevice.UserAlias), true, false);
-                // A failed re-enable is logged inside the call but not retried, and the list is
-                // cleared anyway.
-                ChangeActiveStateForNotificationDevice(notificationDevice.NotificationDeviceObjectId, notificationDevice.NotificationDeviceType, true );
+                // A failed re-enable is logged inside the call and the device stays in the list,
+                // so a second call tries it again.
+                if (ChangeActiveStateForNotificationDevice(notificationDevice.NotificationDeviceObjectId, notificationDevice.NotificationDeviceType, true ))
+                    _disabledNotificationDeviceList.Remove(notificationDevice);
             }
-            _disabledNotificationDeviceList.Clear();
         }
     }
 }

@@ -85,52 +85,67 @@ namespace ConnectionMessageShuttle.Tests
         }
 
         [Fact]
-        public void AMessageTheTargetRefusesWithAFullDropFolderIsSentAgain()
+        public void AMessageTheTargetRefusesWithAFullDropFolderIsSentAgainEvenFromAFullQueue()
         {
-            _program.LogInToBoth();
-            // The target's SMTP service is replaced by the test's own, which answers the first message 452.
-            ProgramUnderTest.RunScript("-c 'kill $(cat \"${CMS_STATE_DIR:-/tmp/cms-servers}/target/service.pid\")'");
+            // One send thread, so the thread that puts the refused message back is the queue's only reader.
+            _program.Click(_program.Main, "mnuSmtpThreads1");
             var accepted = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var refusals = 1;
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(ProgramUnderTest.TargetAddress), 25);
-            listener.Server.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.ReuseAddress, true);
-            ProgramUnderTest.WaitFor(() => { try { listener.Start(); return true; } catch (System.Net.Sockets.SocketException) { return false; } });
-            System.Threading.Tasks.Task.Run(() =>
-            {
-                for (System.Net.Sockets.TcpClient client; (client = Accept(listener)) != null;)
-                    System.Threading.Tasks.Task.Run(() =>
-                    {
-                        using (client)
-                        using (var reader = new System.IO.StreamReader(client.GetStream()))
-                        using (var writer = new System.IO.StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
-                        {
-                            writer.WriteLine("220 test");
-                            string id = null;
-                            for (string line; (line = reader.ReadLine()) != null && line != "QUIT";)
-                            {
-                                if (id != null && line != ".") { if (line.StartsWith("x-CalranexUnity-DbMessageId: ")) id = line.Substring(29); continue; }
-                                if (line == "DATA") { id = ""; writer.WriteLine("354 go"); continue; }
-                                if (line == "." && System.Threading.Interlocked.Decrement(ref refusals) >= 0) writer.WriteLine("452 drop folder full");
-                                else if (line == ".") { accepted.Enqueue(id); writer.WriteLine("250 stored"); }
-                                else writer.WriteLine("250 ok");
-                                if (line == ".") id = null;
-                            }
-                        }
-                    });
-            });
+            System.Net.Sockets.TcpListener listener = null;
             try
             {
-                Chilkat.Imap.UnlockedByTest = true;
-                StartCopy();
-                Assert.Equal(new[] { "msg-alice-1", "msg-bob-1", "msg-carol-1", "msg-carol-2" }, accepted.OrderBy(i => i).ToArray());
-                Assert.Equal("4", _program.Text(_program.Main, "labelMessagesImported"));
+                _program.StartLongCopy(250, () =>
+                {
+                    // The target's SMTP service is replaced by the test's own, which answers the first
+                    // message 452 once more than 200 messages wait in the queue.
+                    ProgramUnderTest.RunScript("-c 'kill $(cat \"${CMS_STATE_DIR:-/tmp/cms-servers}/target/service.pid\")'");
+                    listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse(ProgramUnderTest.TargetAddress), 25);
+                    listener.Server.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.ReuseAddress, true);
+                    ProgramUnderTest.WaitFor(() => { try { listener.Start(); return true; } catch (System.Net.Sockets.SocketException) { return false; } });
+                    System.Threading.Tasks.Task.Run(() =>
+                    {
+                        for (System.Net.Sockets.TcpClient client; (client = Accept(listener)) != null;)
+                            System.Threading.Tasks.Task.Run(() => Serve(client, () =>
+                            {
+                                if (System.Threading.Interlocked.Decrement(ref refusals) < 0) return true;
+                                ProgramUnderTest.WaitFor(() => _program.Field<System.Collections.ICollection>(_program.Main.MessageBucket, "_messageQueue").Count > 200);
+                                return false;
+                            }, accepted));
+                    });
+                });
+                Assert.StartsWith("Message export complete.", _program.AnswerMessageBox(DialogResult.No));
+                Assert.Equal(new[] { "msg-alice-1", "msg-bob-1", "msg-carol-1", "msg-carol-2" }, accepted.Where(i => !i.StartsWith("bulk-")).OrderBy(i => i).ToArray());
+                Assert.Equal(254, accepted.Distinct().Count());
+                Assert.Equal(254, accepted.Count);
+                Assert.Equal("254", _program.Text(_program.Main, "labelMessagesImported"));
                 Assert.False(GlobalItems.RemoteDropFolderFull);
                 Assert.Contains("(warning) message rejected because drop folder was full", System.IO.File.ReadAllText(Calranex.Utility.Logger.CurrentLogFileName));
             }
             finally
             {
-                listener.Stop();
+                if (listener != null) listener.Stop();
                 ProgramUnderTest.RunScript("stubs/servers.sh start");
+            }
+        }
+
+        /// <summary>A plain SMTP server's session; pAccept says for each message whether it is stored (250) or refused (452).</summary>
+        private static void Serve(System.Net.Sockets.TcpClient pClient, System.Func<bool> pAccept, System.Collections.Concurrent.ConcurrentQueue<string> pAccepted)
+        {
+            using (pClient)
+            using (var reader = new System.IO.StreamReader(pClient.GetStream()))
+            using (var writer = new System.IO.StreamWriter(pClient.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                writer.WriteLine("220 test");
+                string id = null;
+                for (string line; (line = reader.ReadLine()) != null && line != "QUIT";)
+                {
+                    if (id != null && line != ".") { if (line.StartsWith("x-CalranexUnity-DbMessageId: ")) id = line.Substring(29); continue; }
+                    if (line == "DATA") { id = ""; writer.WriteLine("354 go"); continue; }
+                    if (line == "." && !pAccept()) writer.WriteLine("452 drop folder full");
+                    else if (line == ".") { pAccepted.Enqueue(id); writer.WriteLine("250 stored"); }
+                    else writer.WriteLine("250 ok");
+                    if (line == ".") id = null;
+                }
             }
         }
 

@@ -155,14 +155,15 @@ namespace ConnectionMessageShuttle.Tests
         }
 
         /// <summary>
-        /// Gives dave pMessages more source messages, logs in, starts the copy behind the licence check
-        /// and waits for the start handler's last step, with the copy still running.
+        /// Gives dave pMessages more source messages, logs in, runs pAfterLogin, starts the copy behind the
+        /// licence check and waits for the start handler's last step, with the copy still running.
         /// </summary>
-        public void StartLongCopy(int pMessages)
+        public void StartLongCopy(int pMessages, Action pAfterLogin = null)
         {
             Server(SourceAddress).ExecuteNonQuery("INSERT INTO unitymbxdb2.vw_message (messageobjectid, mailboxobjectid, messagetext) " +
                 "SELECT ? || n, ?, ? FROM generate_series(1, ?) n", new object[] { "bulk-", "mb-src-dave", "Subject: bulk\r\n\r\nbody\r\n", pMessages });
             LogInToBoth();
+            if (pAfterLogin != null) pAfterLogin();
             Chilkat.Imap.UnlockedByTest = true;
             Click(Main, "ButtonStartMessageCopy");
             WaitFor(() => Text(Main, "labelCurrentState") == "Re storing Gsuite mapping entries for selected messages...");

@@ -44,6 +44,32 @@ namespace ConnectionMessageShuttle.Tests
         }
 
         [Fact]
+        public void DevicesAndRelayActionsTheTargetFailsToRestoreAreRestoredByTheNextCall()
+        {
+            var before = System.Tuple.Create(Devices(), Handlers());
+            _program.StartLongCopy(300);
+            var target = ProgramUnderTest.Server(ProgramUnderTest.TargetAddress);
+            System.Action<string, string> rename = (from, to) =>
+            {
+                target.ExecuteNonQuery("ALTER PROCEDURE csp_notificationdevicemodify" + from + " RENAME TO csp_notificationdevicemodify" + to, new object[0]);
+                target.ExecuteNonQuery("ALTER PROCEDURE csp_messagehandlermodify" + from + " RENAME TO csp_messagehandlermodify" + to, new object[0]);
+            };
+            // The target refuses every restore at the end of the copy.
+            rename("", "_off");
+            Assert.StartsWith("Message export complete.", _program.AnswerMessageBox(DialogResult.No));
+            Assert.NotEqual(before.Item1, Devices());
+            Assert.NotEqual(before.Item2, Handlers());
+            rename("_off", "");
+            _program.OnUi(() =>
+            {
+                _program.Main.NotificationDevices.ReEnableAllDisabledNotificationDevices();
+                _program.Main.MessageActions.ReEnableAllMessageActions();
+            });
+            Assert.Equal(before.Item1, Devices());
+            Assert.Equal(before.Item2, Handlers());
+        }
+
+        [Fact]
         public void WithTheOptionsUncheckedTheTargetIsNotChanged()
         {
             var before = System.Tuple.Create(Devices(), Handlers());
