@@ -132,13 +132,13 @@ namespace Calranex.Unity.Connection.MessageShuttle
         }
 
 
-        public void SetAllMailboxSkipValues(bool pSkipMailobx)
+        public void SetAllMailboxSkipValues(bool pSkipMailbox)
         {
             foreach (var mailstore in MailstoreList)
             {
                 foreach (var mailbox in mailstore.Mailboxes)
                 {
-                    mailbox.IncludMailboxInCopy(!pSkipMailobx);
+                    mailbox.IncludeMailboxInCopy(!pSkipMailbox);
                 }
             }
         }
@@ -181,7 +181,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
 
 
         //  add this message to the thread safe queue for storage back in Connection
-        private void AddMessageToProcessingQueue(MessageDetails pMessageDetails, bool pIncramentCount = true)
+        private void AddMessageToProcessingQueue(MessageDetails pMessageDetails, bool pIncrementCount = true)
         {
             try
             {
@@ -192,7 +192,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 Logger.Log("(error) enquing message in AddMessageToProcessingQueue:" + e);
             }
 
-            if (pIncramentCount)
+            if (pIncrementCount)
                 System.Threading.Interlocked.Increment(ref _messagesFetchedFromServer);
 
             Logger.Log(string.Format("    Messages in queue={0}, messages fetched={1}", _messageQueue.Count, _messagesFetchedFromServer));
@@ -205,8 +205,8 @@ namespace Calranex.Unity.Connection.MessageShuttle
             if (_progressDisplayUpdate != null)
                 _progressDisplayUpdate(_messagesFetchedFromServer, _messagesSentToServer, _messageQueue.Count, _messagesSkipped);
             //If our queue is full, pause and let some of the transfer threads catch up first; a transfer
-            //thread putting a message back (pIncramentCount false) must not wait on itself
-            while (pIncramentCount && _messageQueue.Count > MaxMessageQueueSize)
+            //thread putting a message back (pIncrementCount false) must not wait on itself
+            while (pIncrementCount && _messageQueue.Count > MaxMessageQueueSize)
             {
                 System.Threading.Thread.Sleep(FullQueueSleepTime);
             }
@@ -271,7 +271,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                     var clientImap = imapClient;
                     var tempMailstore = mailstore;
 
-                    tasks[i] = Task.Factory.StartNew(() => MailboxProcessingBackroundTask(clientImap, tempMailstore));
+                    tasks[i] = Task.Factory.StartNew(() => MailboxProcessingBackgroundTask(clientImap, tempMailstore));
                     i++;
                 }
 
@@ -342,7 +342,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         }
 
 
-        private ReturnValue MailboxProcessingBackroundTask(Imap pImap, MailstoreDetails pMailstore)
+        private ReturnValue MailboxProcessingBackgroundTask(Imap pImap, MailstoreDetails pMailstore)
         {
             Logger.Log("[debug] Entering MailboxProcessingBackroundTask in ConnectionIMAPMessageFunctions.cs");
 
@@ -487,7 +487,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
 
                 ////if email already exists, do not try to import it
                 var messageId = email.GetHeaderField("x-CalranexUnity-DbMessageId");
-                if (IsMessageIdPresentInMailstore(messageId, pMailboxDetails.UserTargetMailstoreName, pMailboxDetails.UserTargerMailboxId))
+                if (IsMessageIdPresentInMailstore(messageId, pMailboxDetails.UserTargetMailstoreName, pMailboxDetails.UserTargetMailboxId))
                 {
                     Logger.Log("        Skipping adding message to processing queue as it's already in the target mailstore database:" + messageId);
                     System.Threading.Interlocked.Increment(ref _messagesSkipped);
@@ -519,7 +519,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 {
                     Logger.Log("          Adding message to message queue");
                     var newMessage = new MessageDetails(email, pMailboxDetails.UserAlias, pMailboxDetails.UserTargetSmtpAddress, pMailboxDetails.UserTargetObjectId, pMailboxDetails.UserDisplayName,
-                        pMailboxDetails.UserTargetMailstoreName, pMailboxDetails.UserTargetMailstoreObjectId, pMailboxDetails.UserTargerMailboxId, email.GetHeaderField("Message-Id"));
+                        pMailboxDetails.UserTargetMailstoreName, pMailboxDetails.UserTargetMailstoreObjectId, pMailboxDetails.UserTargetMailboxId, email.GetHeaderField("Message-Id"));
                     AddMessageToProcessingQueue(newMessage);
                 }
                 catch (Exception e)

@@ -661,7 +661,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
 			{
 				// check on the target and see if a user exists on the other side
 				if (FindUserOnConnectionServer(GlobalItems.TargetConnectionServer, row["Alias"].ToString(), out string userTargetObjectId,
-					out string userTargetSmtpAdress, out string userTargetMailstoreName, out string userTargetMailstoreObjectId, out string userTargetMailboxId))
+					out string userTargetSmtpAddress, out string userTargetMailstoreName, out string userTargetMailstoreObjectId, out string userTargetMailboxId))
 				{
 					// in this case the user exists on the target and has a message store so we should add this user to the message bucket
 					MessageBucket.AddMailboxToDownload(
@@ -671,7 +671,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
 						row["mailboxid"].ToString(),
 						row["MailDatabase"].ToString(),
 						userTargetObjectId,
-						userTargetSmtpAdress,
+						userTargetSmtpAddress,
 						userTargetMailstoreName,
 						userTargetMailstoreObjectId,
 						userTargetMailboxId);

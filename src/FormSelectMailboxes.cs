@@ -261,7 +261,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                    }
                    if (blnSelected) SelectedUserCount++;
                    // Called for unselected rows too, so that their mailbox ends up excluded.
-                   mailbox.IncludMailboxInCopy(blnSelected);
+                   mailbox.IncludeMailboxInCopy(blnSelected);
                }
                CloseSplash();
            });
@@ -299,7 +299,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         #region Private Methods
         private void ReloadData()
         {
-            InitalizeCsvDataTable();
+            InitializeCsvDataTable();
             lblRowsInGrid.Text = "Users in grid: 0";
             // This can raise CheckedChanged, which rebinds the still-empty table to the grid.
             checkSelectAll.Checked = false;
@@ -321,7 +321,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         /// Clear removes rows only. The columns are created once, guarded by the "selected" column,
         /// so calling this again only empties the table.
         /// </summary>
-        private void InitalizeCsvDataTable()
+        private void InitializeCsvDataTable()
         {
             _dataTableCsv.Clear();
             if (_dataTableCsv.Columns.Contains("selected")) return;
@@ -412,7 +412,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             Cursor.Current = Cursors.WaitCursor;
             buttonAddRowsToGrid.Enabled = false;
             dataGridView.DataSource = null;
-            InitalizeCsvDataTable();
+            InitializeCsvDataTable();
             checkSelectAll.Checked = true;
             DataTable dataTable;
             var fetchResult = GlobalItems.SourceConnectionServer.FillDataTableBlocking("SELECT ObjectID, DTMFAccessID FROM vw_Subscriber",
@@ -608,7 +608,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 // line.
                 dataGridView.DataSource = null;
                 checkSelectAll.Visible = false;
-                InitalizeCsvDataTable();
+                InitializeCsvDataTable();
                 _objectIdList.Clear();
                 var fieldData = csvReader.ReadFields();
                 if (fieldData == null)

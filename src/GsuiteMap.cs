@@ -31,7 +31,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         /// </summary>
         public void restoreGsuiteMapping()
         {
-            string _eceivingMailboxObjectId;
+            string _receivingMailboxObjectId;
             string _messageFolderObjectId;
             IfxConnection cxnDataAccess = getCnxDatabaseInstance();
             IfxCommand command = new IfxCommand("Create GsuiteMapping", cxnDataAccess);
@@ -67,7 +67,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                         List<string> _messageids = getIdsAndMailboxName(_gsuiteMapRows["messageobjectid"].ToString(),command);
                         if ( _messageids != null && _messageids.Count !=0)
                         {
-                            _eceivingMailboxObjectId = _messageids[0];
+                            _receivingMailboxObjectId = _messageids[0];
                             _messageFolderObjectId = _messageids[1];
                             // Checked against _messageDbName after the lookup, since the lookup
                             // may have moved it to another mailstore.
@@ -90,7 +90,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                                 // column order of tbl_gsuitemap; the mailbox and folder ids come
                                 // from the target, not the source row.
                                 command.CommandText = "insert into " + _messageDbName + ":tbl_gsuitemap values(?,?,?,?,?,?,?,?,?,?,?,?,?)";
-                                addParametertoCommand(command, _gsuiteMapRows["messageobjectid"], _eceivingMailboxObjectId, _gsuiteMapRows["gsuitemessageid"],
+                                addParametertoCommand(command, _gsuiteMapRows["messageobjectid"], _receivingMailboxObjectId, _gsuiteMapRows["gsuitemessageid"],
                                                     convertDateFormatToInformix(_gsuiteMapRows["gmailcreationtime"].ToString()),
                                                     convertDateFormatToInformix(_gsuiteMapRows["gmailupdatetime"].ToString()),
                                                     convertDateFormatToInformix(_gsuiteMapRows["updatetime"].ToString()),

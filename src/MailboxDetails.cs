@@ -20,7 +20,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                             string pTargetSmtpAddress,
                             string pTargetMailstoreName, 
                             string pTargetMailstoreObjectId,
-                            string pTargerMailboxId)
+                            string pTargetMailboxId)
         {
             UserAlias = pAlias;
             UserDisplayName = pDisplayName;
@@ -29,7 +29,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             UserTargetSmtpAddress = pTargetSmtpAddress;
             UserTargetMailstoreName = pTargetMailstoreName;
             UserTargetMailstoreObjectId = pTargetMailstoreObjectId;
-            UserTargerMailboxId = pTargerMailboxId;
+            UserTargetMailboxId = pTargetMailboxId;
             UserSourceMailboxId = pSourceMailboxId;
             // The source mailstore name is taken from the parameter named pSourceMailboxName.
             UserSourceMailstoreName = pSourceMailboxName;
@@ -46,7 +46,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         public string UserTargetSmtpAddress { get; private set; }
         public string UserTargetMailstoreName { get; private set; }
         public string UserTargetMailstoreObjectId { get; private set; }
-        public string UserTargerMailboxId { get; private set; }
+        public string UserTargetMailboxId { get; private set; }
         public bool SkipMailboxMove { get; private set; }
         public override string ToString()
         {
@@ -55,7 +55,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         /// <summary>
         /// Passing true includes the mailbox (SkipMailboxMove = false); passing false skips it.
         /// </summary>
-        public void IncludMailboxInCopy(bool pIncludeMailboxInBackup)
+        public void IncludeMailboxInCopy(bool pIncludeMailboxInBackup)
         {
             SkipMailboxMove = !pIncludeMailboxInBackup;
         }

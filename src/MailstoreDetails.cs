@@ -37,7 +37,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         {
             return string.Format("Mailstore {0}, ID={1}, Mailboxes={2}", MailstoreDbName, MailstoreObjectId, Mailboxes.Count);
         }
-        public void AddMailbbox(MailboxDetails pMailbox)
+        public void AddMailbox(MailboxDetails pMailbox)
         {
             Mailboxes.Enqueue(pMailbox);
         }
