@@ -156,9 +156,9 @@ namespace Calranex.Unity.Connection.MessageShuttle
             return _messageSendFinished;
         }
 
-        public void AddMailboxToDownload(string pAlias, string pDisplayName, string pUserSourceObjectId, string pUserSourceMailboxId, string pUserSourceMailboxName, string pUserTargetObjectId, string pUserTargetSmtpAddress, string pUserTargetMailstoreName, string pTargetMailstoreObjectId, string pTargetMailboxId)
+        public void AddMailboxToDownload(string pAlias, string pDisplayName, string pUserSourceObjectId, string pUserSourceMailboxId, string pUserSourceMailstoreName, string pUserTargetObjectId, string pUserTargetSmtpAddress, string pUserTargetMailstoreName, string pTargetMailstoreObjectId, string pTargetMailboxId)
         {
-            var newMailbox = new MailboxDetails(pAlias, pDisplayName, pUserSourceObjectId, pUserSourceMailboxId, pUserSourceMailboxName, pUserTargetObjectId, pUserTargetSmtpAddress, pUserTargetMailstoreName, pTargetMailstoreObjectId, pTargetMailboxId);
+            var newMailbox = new MailboxDetails(pAlias, pDisplayName, pUserSourceObjectId, pUserSourceMailboxId, pUserSourceMailstoreName, pUserTargetObjectId, pUserTargetSmtpAddress, pUserTargetMailstoreName, pTargetMailstoreObjectId, pTargetMailboxId);
 
             MailstoreDetails ms;
 

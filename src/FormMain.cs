@@ -193,7 +193,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
 				UpdateCurrentState("Disabling message actions on target server...");
 				Logger.Log("User opted to disable all target message actions prior to import", true, true);
 				DisableMessageActionsOnAllTargetMailboxes();
-				Logger.Log("Total message actions disabled:" + MessageActions.TotalDisabledNotificationDevices(), true, true);
+				Logger.Log("Total message actions disabled:" + MessageActions.TotalDisabledMessageActions(), true, true);
 			}
 
 			if (GlobalItems.TargetConnectionServer.IsConnectionVersionAtLeast(14, 0, 0, 0, 0))
@@ -637,15 +637,15 @@ namespace Calranex.Unity.Connection.MessageShuttle
 
 			// ToolStripItem.ToString returns the item's Text, so the checked "6" item parses to 6.
 			// A failed parse leaves 0.
-			int.TryParse(GetCheckedDropDownItem(messageImportThreadsSMTPToolStripMenuItem).ToString(), out int rdsSmtpThreads);
-			int.TryParse(GetCheckedDropDownItem(messageExportThreadsToolStripMenuItem).ToString(), out int rdsIMAPThreads);
+			int.TryParse(GetCheckedDropDownItem(messageImportThreadsSMTPToolStripMenuItem).ToString(), out int smtpThreads);
+			int.TryParse(GetCheckedDropDownItem(messageExportThreadsToolStripMenuItem).ToString(), out int imapThreads);
 
 			// create instance of class to handle message export and import
 			try
 			{
 				// The constructor may throw. In that case MessageBucket is left null and false is
 				// returned, so the start button stays disabled.
-				MessageBucket = new ConnectionMessageFunctions(StatusUpdate, MessageImportComplete, chkIncludeDeletedMessages.Checked, 0, pMessageExtractionThreads: rdsIMAPThreads, pMessageSendThreads: rdsSmtpThreads);
+				MessageBucket = new ConnectionMessageFunctions(StatusUpdate, MessageImportComplete, chkIncludeDeletedMessages.Checked, 0, pMessageExtractionThreads: imapThreads, pMessageSendThreads: smtpThreads);
 			}
 			catch (Exception ex)
 			{

@@ -22,11 +22,11 @@ namespace Calranex.Unity.Connection.MessageShuttle
         // The MessageFunctions class owns the actual mailbox list.  Only a reference is held here
         private readonly ConnectionMessageFunctions _messageFunctions;
         /// <summary>
-        /// This is the single backing table for the grid whatever the source, not only CSV imports.
+        /// This is the single backing table for the grid whatever the source.
         /// The Save path and AtLeastOneMailboxSelected read the checked state from here, not from
         /// the grid.
         /// </summary>
-        private readonly DataTable _dataTableCsv = new DataTable();
+        private readonly DataTable _dataTableMailboxes = new DataTable();
         /// <summary>
         /// ObjectIds already in the table. AddUserToGrid uses it to drop duplicates, keeping the
         /// first occurrence. It is cleared together with the table before each new batch.
@@ -84,7 +84,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         {
             // Each Add replaces the grid contents instead of appending to them.
             _objectIdList.Clear();
-            _dataTableCsv.Clear();
+            _dataTableMailboxes.Clear();
             checkSelectAll.Hide();
             var strSql = "SELECT ObjectId FROM vw_Subscriber";
             // The case labels must match the lower-cased text of the items added in ReloadData.
@@ -157,7 +157,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                     }
                     AddUsersFromCsv(textGeneric.Text);
                     // AddUsersFromCsv leaves the grid unbound, so it is rebound here.
-                    dataGridView.DataSource = _dataTableCsv;
+                    dataGridView.DataSource = _dataTableMailboxes;
                     UpdateGridDisplay();
                     return;
 
@@ -220,7 +220,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             // must call CloseSplash, or this call never returns.
             _splashScreen.ShowDialog(this);
             // On a failed fetch this binds the empty table, and the grid shows 0 users.
-            dataGridView.DataSource = _dataTableCsv;
+            dataGridView.DataSource = _dataTableMailboxes;
             UpdateGridDisplay();
             Cursor = Cursors.Default;
             buttonAddRowsToGrid.Enabled = true;
@@ -249,7 +249,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                _messageFunctions.SetAllMailboxSkipValues(true);
                // The count covers only selected rows whose mailbox was found in the queue.
                SelectedUserCount = 0;
-               foreach (DataRow row in _dataTableCsv.Rows)
+               foreach (DataRow row in _dataTableMailboxes.Rows)
                {
                    var blnSelected = row["selected"].ToString().ToBool();
                    var objectId = row["ObjectId"].ToString();
@@ -273,7 +273,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         }
         private bool AtLeastOneMailboxSelected()
         {
-            foreach (DataRow row in _dataTableCsv.Rows)
+            foreach (DataRow row in _dataTableMailboxes.Rows)
             {
                 if (row["selected"].ToString().ToBool()) return true;
             }
@@ -299,7 +299,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         #region Private Methods
         private void ReloadData()
         {
-            InitializeCsvDataTable();
+            InitializeMailboxDataTable();
             lblRowsInGrid.Text = "Users in grid: 0";
             // This can raise CheckedChanged, which rebinds the still-empty table to the grid.
             checkSelectAll.Checked = false;
@@ -321,18 +321,18 @@ namespace Calranex.Unity.Connection.MessageShuttle
         /// Clear removes rows only. The columns are created once, guarded by the "selected" column,
         /// so calling this again only empties the table.
         /// </summary>
-        private void InitializeCsvDataTable()
+        private void InitializeMailboxDataTable()
         {
-            _dataTableCsv.Clear();
-            if (_dataTableCsv.Columns.Contains("selected")) return;
-            _dataTableCsv.CaseSensitive = false;
-            _dataTableCsv.Columns.Add("selected", typeof(bool), " ");
-            _dataTableCsv.Columns.Add("Alias", typeof(string));
-            _dataTableCsv.Columns.Add("DTMFAccessID", typeof(string));
-            _dataTableCsv.Columns.Add("FirstName", typeof(string));
-            _dataTableCsv.Columns.Add("LastName", typeof(string));
-            _dataTableCsv.Columns.Add("DisplayName", typeof(string));
-            _dataTableCsv.Columns.Add("objectid", typeof(string));
+            _dataTableMailboxes.Clear();
+            if (_dataTableMailboxes.Columns.Contains("selected")) return;
+            _dataTableMailboxes.CaseSensitive = false;
+            _dataTableMailboxes.Columns.Add("selected", typeof(bool), " ");
+            _dataTableMailboxes.Columns.Add("Alias", typeof(string));
+            _dataTableMailboxes.Columns.Add("DTMFAccessID", typeof(string));
+            _dataTableMailboxes.Columns.Add("FirstName", typeof(string));
+            _dataTableMailboxes.Columns.Add("LastName", typeof(string));
+            _dataTableMailboxes.Columns.Add("DisplayName", typeof(string));
+            _dataTableMailboxes.Columns.Add("objectid", typeof(string));
 
         }
         private void UpdateInputOptions()
@@ -412,7 +412,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             Cursor.Current = Cursors.WaitCursor;
             buttonAddRowsToGrid.Enabled = false;
             dataGridView.DataSource = null;
-            InitializeCsvDataTable();
+            InitializeMailboxDataTable();
             checkSelectAll.Checked = true;
             DataTable dataTable;
             var fetchResult = GlobalItems.SourceConnectionServer.FillDataTableBlocking("SELECT ObjectID, DTMFAccessID FROM vw_Subscriber",
@@ -444,7 +444,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             buttonAddRowsToGrid.Enabled = true;
             try
             {
-                dataGridView.DataSource = _dataTableCsv;
+                dataGridView.DataSource = _dataTableMailboxes;
             }
             catch (Exception ex)
             {
@@ -499,7 +499,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             _objectIdList.Add(pObjectId);
             try
             {
-                var dataRow = _dataTableCsv.Rows.Add();
+                var dataRow = _dataTableMailboxes.Rows.Add();
                 // The checkbox starts checked unless the mailbox is already marked to be skipped.
                 dataRow["selected"] = !pSkipMailbox;
                 dataRow["alias"] = pAlias;
@@ -558,11 +558,11 @@ namespace Calranex.Unity.Connection.MessageShuttle
         {
             Cursor = Cursors.WaitCursor;
             dataGridView.DataSource = null;
-            foreach (DataRow row in _dataTableCsv.Rows)
+            foreach (DataRow row in _dataTableMailboxes.Rows)
             {
                 row["selected"] = pCheck;
             }
-            dataGridView.DataSource = _dataTableCsv;
+            dataGridView.DataSource = _dataTableMailboxes;
             UpdateGridDisplay();
             Cursor = Cursors.Default;
         }
@@ -608,7 +608,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 // line.
                 dataGridView.DataSource = null;
                 checkSelectAll.Visible = false;
-                InitializeCsvDataTable();
+                InitializeMailboxDataTable();
                 _objectIdList.Clear();
                 var fieldData = csvReader.ReadFields();
                 if (fieldData == null)

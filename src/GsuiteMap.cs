@@ -241,10 +241,9 @@ namespace Calranex.Unity.Connection.MessageShuttle
         }
 
         /// <summary>
-        /// Despite the parameter name, the value is matched against messageobjectid; with no
-        /// database given it queries _messageDbName.
+        /// With no database given it queries _messageDbName.
         /// </summary>
-        private List<string> executeGetIDQuery(string pmailboxobjectid, IfxCommand _pcommand,string pmessageDbName=null)
+        private List<string> executeGetIDQuery(string pmessageobjectid, IfxCommand _pcommand,string pmessageDbName=null)
         {
             List<string> _messageids = new List<string>();
             if(pmessageDbName == null)
@@ -253,7 +252,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             }
             
             _pcommand.CommandText = "select folderobjectid, mailboxobjectid from " + pmessageDbName + ":vw_message where messageobjectid=?";
-            addParametertoCommand(_pcommand, pmailboxobjectid);
+            addParametertoCommand(_pcommand, pmessageobjectid);
             IfxDataReader _idreader = _pcommand.ExecuteReader();
             // Only the first matching row is used; mailbox id is added first, then folder id, and
             // callers depend on that order.

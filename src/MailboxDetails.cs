@@ -15,7 +15,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                             string pDisplayName , 
                             string pSourceObjectId,
                             string pSourceMailboxId ,
-                            string pSourceMailboxName,
+                            string pSourceMailstoreName,
                             string pTargetObjectId,
                             string pTargetSmtpAddress,
                             string pTargetMailstoreName, 
@@ -31,8 +31,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             UserTargetMailstoreObjectId = pTargetMailstoreObjectId;
             UserTargetMailboxId = pTargetMailboxId;
             UserSourceMailboxId = pSourceMailboxId;
-            // The source mailstore name is taken from the parameter named pSourceMailboxName.
-            UserSourceMailstoreName = pSourceMailboxName;
+            UserSourceMailstoreName = pSourceMailstoreName;
             SkipMailboxMove = false;
 
         }

@@ -39,10 +39,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             }
         }
         private ConnectionMessageFunctions _cxnMessageFunctions;
-        /// <summary>
-        /// Despite its name, this returns the count of disabled message actions.
-        /// </summary>
-        public int TotalDisabledNotificationDevices() { return _disabledMessageActionList.Count; }
+        public int TotalDisabledMessageActions() { return _disabledMessageActionList.Count; }
         private List<MessageActionTarget> _disabledMessageActionList = new List<MessageActionTarget>();
         public MessageActions()
         {
