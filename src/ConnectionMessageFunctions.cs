@@ -268,10 +268,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
 
                 foreach (var imapClient in mailstore.ImapHandlers)
                 {
-                    var clientImap = imapClient;
-                    var tempMailstore = mailstore;
-
-                    tasks[i] = Task.Factory.StartNew(() => MailboxProcessingBackgroundTask(clientImap, tempMailstore));
+                    tasks[i] = Task.Factory.StartNew(() => MailboxProcessingBackgroundTask(imapClient, mailstore));
                     i++;
                 }
 
@@ -327,8 +324,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             var ctr = 0;
             foreach (var session in _smtpMessageSessions)
             {
-                var oTempSession = session;
-                tasks[ctr] = Task.Factory.StartNew(() => MessageImportBackgroundTask(oTempSession));
+                tasks[ctr] = Task.Factory.StartNew(() => MessageImportBackgroundTask(session));
                 ctr++;
             }
 

@@ -40,7 +40,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 command.CommandType = CommandType.Text;
                 // Every existence check and insert below runs on this one transaction, so a thrown
                 // exception rolls back all mailstores processed so far.
-                IfxTransaction _tran = cxnDataAccess.BeginTransaction(); ;
+                IfxTransaction _tran = cxnDataAccess.BeginTransaction();
                 command.Connection = cxnDataAccess;
                 command.Transaction = _tran;
                 command.CommandTimeout = 4000;
@@ -138,9 +138,8 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 DateTime pdate;
                 if (!DateTime.TryParse(pmdbdate, out pdate))
                     return null;
-                // The value is round-tripped through the current culture's string form, then
-                // written as "yyyy-MM-dd HH:mm:ss", for example "2019-03-05 14:07:00".
-                _informixDate = Convert.ToDateTime(pdate.ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                // Written as "yyyy-MM-dd HH:mm:ss", for example "2019-03-05 14:07:00".
+                _informixDate = pdate.ToString("yyyy-MM-dd HH:mm:ss");
             }
             catch (Exception e)
             {
@@ -214,9 +213,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
         /// </summary>
         private List<string> getIdsAndMailboxName(string messageobjectid,IfxCommand _command)
         {
-            List<string> _messageids = new List<string>();
-
-            _messageids = executeGetIDQuery(messageobjectid, _command);
+            List<string> _messageids = executeGetIDQuery(messageobjectid, _command);
             if(_messageids!=null && _messageids.Count !=0)
             {
                 return _messageids;

@@ -1,6 +1,5 @@
 using System;
 using Chilkat;
-using System;
 
 namespace Calranex.Unity.Connection.MessageShuttle
 {
