@@ -583,7 +583,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
                 if (!pSmtpMessageSession.SendMailViaSmtp(message))
                 {
                     //do not dispose the message if the server is backlogged so we can resend it later
-                    if (pSmtpMessageSession.LastErrorId == 452)
+                    if (pSmtpMessageSession.LastErrorId == SmtpMessageSessionManager.DropFolderFullStatus)
                     {
                         //this means the server is backlogged - re-add it to the queue for replay
                         Logger.Log("(warning) message rejected because drop folder was full - adding back to message queue to process", writeToLogFile: true, writeToScreen: true);

@@ -19,7 +19,7 @@ namespace Calranex.Migrations
     /// </summary>
     public class SmtpMessageSessionManager
     {
-        private const int DropFolderFullStatus = 452;
+        public const int DropFolderFullStatus = 452;
         private readonly MailMan _mailMan;
 
         /// <summary>The SMTP status of the last send; 452 means the target's drop folder is full.</summary>
