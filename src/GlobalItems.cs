@@ -59,7 +59,7 @@ namespace Calranex.Unity.Connection.MessageShuttle
             help.Show();
         }
 
-        /// <summary>Ends the program, after asking first when pPrompt is set.</summary>
+        /// <summary>Ends the program, after asking first when prompt is set.</summary>
         public static void FinalExit(bool prompt)
         {
             if (prompt && MessageBox.Show("Exit the program?", "Exit", MessageBoxButtons.YesNo) != DialogResult.Yes)
