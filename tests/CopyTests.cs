@@ -16,20 +16,13 @@ namespace ConnectionMessageShuttle.Tests
             return ProgramUnderTest.TargetRows("SELECT mailboxobjectid || ':' || messageobjectid FROM " + pMailstore + ".vw_message ORDER BY 1");
         }
 
-        private string StartCopy()
-        {
-            _program.Click(_program.Main, "ButtonStartMessageCopy");
-            return _program.AnswerMessageBox(DialogResult.No);
-        }
-
         [Fact]
         public void StartCopyCopiesEveryMessageOfTheSelectedMailboxesToTheTarget()
         {
             _program.Click(_program.Main, "mnuImapThreads1");
             _program.Click(_program.Main, "mnuSmtpThreads2");
             _program.LogInToBoth();
-            Chilkat.Imap.UnlockedByTest = true;
-            var summary = StartCopy();
+            var summary = _program.CopyToTheEnd();
             Assert.StartsWith("Message export complete.", summary);
             // alice's deleted message is skipped, and so is the one already on the target.
             Assert.Equal(new[] { "mb-tgt-alice:msg-alice-1", "mb-tgt-alice:msg-alice-3", "mb-tgt-carol:msg-carol-1", "mb-tgt-carol:msg-carol-2" },
@@ -78,8 +71,7 @@ namespace ConnectionMessageShuttle.Tests
         {
             _program.LogInToBoth();
             _program.Click(_program.Main, "chkIncludeDeletedMessages");
-            Chilkat.Imap.UnlockedByTest = true;
-            StartCopy();
+            _program.CopyToTheEnd();
             Assert.Contains("mb-tgt-alice:msg-alice-2", TargetMessages("unitymbxdb1"));
             Assert.Equal("1", _program.Text(_program.Main, "labelMessagesSkipped"));
         }

@@ -169,6 +169,14 @@ namespace ConnectionMessageShuttle.Tests
             WaitFor(() => Text(Main, "labelCurrentState") == "Re storing Gsuite mapping entries for selected messages...");
         }
 
+        /// <summary>Runs the copy behind the licence check to its end; returns the summary, declining the log.</summary>
+        public string CopyToTheEnd()
+        {
+            Chilkat.Imap.UnlockedByTest = true;
+            Click(Main, "ButtonStartMessageCopy");
+            return AnswerMessageBox(DialogResult.No);
+        }
+
         /// <summary>The rows of a query on the target, each as its values joined by spaces.</summary>
         public static string[] TargetRows(string pSql)
         {

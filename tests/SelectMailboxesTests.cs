@@ -92,7 +92,7 @@ namespace ConnectionMessageShuttle.Tests
         public void ADistributionListIsPickedWithTheObjectPicker()
         {
             Choose("Users in this public distribution list");
-            _program.Click(_dialog, "buttonAdd" + "RowsToGrid");
+            _program.Click(_dialog, "buttonAddRowsToGrid");
             Assert.Equal("You must first select a public distribution list", _program.AnswerMessageBox());
             _program.Click(_dialog, "buttonSelect");
             var picker = _program.WaitForForm<FrmSelectObjectFromConnection>();

@@ -88,9 +88,7 @@ namespace ConnectionMessageShuttle.Tests
                 using (var program = run == 0 ? _program : new ProgramUnderTest(false))
                 {
                     program.LogInToBoth();
-                    Chilkat.Imap.UnlockedByTest = true;
-                    program.Click(program.Main, "ButtonStartMessageCopy");
-                    program.AnswerMessageBox(DialogResult.No);
+                    program.CopyToTheEnd();
                 }
                 Assert.Equal(new[] { "es-gsuite 0", "es-template 1" }, Target("SELECT objectid, isenabled FROM tbl_externalservice ORDER BY objectid"));
                 // carol's message moved from the source's second mailstore to the target's first; erin's
@@ -106,9 +104,7 @@ namespace ConnectionMessageShuttle.Tests
         {
             ProgramUnderTest.Server(ProgramUnderTest.TargetAddress).ExecuteNonQuery("UPDATE vw_version SET version = ?", new object[] { "12.5.1.11900-57" });
             _program.LogInToBoth();
-            Chilkat.Imap.UnlockedByTest = true;
-            _program.Click(_program.Main, "ButtonStartMessageCopy");
-            _program.AnswerMessageBox(DialogResult.No);
+            _program.CopyToTheEnd();
             Assert.Equal(new[] { "es-gsuite 1", "es-template 1" }, Target("SELECT objectid, isenabled FROM tbl_externalservice ORDER BY objectid"));
             Assert.Empty(Target("SELECT * FROM unitymbxdb1.tbl_gsuitemap"));
         }
